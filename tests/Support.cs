@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Mono.Data.Sqlite;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AlmeNia.Tests
+{
+    /// <summary>The database file at the path ddbbGestor computes, made from the shipped schema.</summary>
+    static class Db
+    {
+        // CommonDocuments is "" on Mono, so the program's "\Almenia\MONITOR\..." lands here.
+        internal const string Path = "/Almenia/MONITOR/AlmeniaMonitorDDBBv2.mdb";
+        internal const string Copy = "/Almenia/MONITOR/AlmeniaMonitorDDBBv2_lastCopy.mdb";
+
+        /// <summary>The base schema and seed rows, as the README's command creates them.</summary>
+        internal static void Fresh()
+        {
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path));
+            File.Delete(Path);
+            File.Delete(Copy);
+            string script = File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AlmeniaMonitorDDBBv2.sql"));
+            Execute(script);
+        }
+
+        /// <summary>A fresh database after the program's own start-up upgrade.</summary>
+        internal static void Upgraded()
+        {
+            Fresh();
+            using (Dialogs dialogs = new Dialogs())
+            using (SplashAlmeNia splash = new SplashAlmeNia())
+            {
+                splash.ddbbConnection();
+                Assert.Empty(dialogs.Seen);
+            }
+        }
+
+        internal static void Execute(string sql)
+        {
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path + ";Version=3"))
+            {
+                connection.Open();
+                using (SqliteCommand command = new SqliteCommand(sql, connection))
+                    command.ExecuteNonQuery();
+            }
+        }
+
+        internal static object Scalar(string sql)
+        {
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path + ";Version=3"))
+            {
+                connection.Open();
+                using (SqliteCommand command = new SqliteCommand(sql, connection))
+                    return command.ExecuteScalar();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Answers the message boxes (and other modal windows) the program opens on this thread, and
+    /// keeps their texts. By default each box gets its first button's answer (OK or Yes).
+    /// </summary>
+    sealed class Dialogs : IDisposable
+    {
+        readonly Timer timer = new Timer { Interval = 50 };
+        internal readonly List<string> Seen = new List<string>();
+        internal Func<string, DialogResult> Answer = text => DialogResult.OK;
+        internal Action<Form> OnModal;
+
+        internal Dialogs()
+        {
+            timer.Tick += delegate
+            {
+                foreach (Form form in new List<Form>(EnumerateForms()))
+                {
+                    if (form.GetType().Name == "MessageBoxForm")
+                    {
+                        string text = (string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                        MessageBoxButtons buttons = (MessageBoxButtons)form.GetType().GetField("msgbox_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                        Seen.Add(text);
+                        DialogResult answer = Answer(text);
+                        if (buttons == MessageBoxButtons.YesNo || buttons == MessageBoxButtons.YesNoCancel)
+                            answer = answer == DialogResult.OK ? DialogResult.Yes : answer == DialogResult.Cancel ? DialogResult.No : answer;
+                        form.DialogResult = answer;
+                    }
+                    else if (form.Modal && OnModal != null)
+                        OnModal(form);
+                }
+            };
+            timer.Start();
+        }
+
+        static IEnumerable<Form> EnumerateForms()
+        {
+            foreach (Form form in Application.OpenForms)
+                yield return form;
+        }
+
+        public void Dispose()
+        {
+            timer.Stop();
+            timer.Dispose();
+        }
+    }
+
+    /// <summary>The program's main window as Program.CS starts it, after the splash's upgrade.</summary>
+    static class App
+    {
+        internal static ParentForm Start()
+        {
+            Db.Upgraded();
+            ParentForm parent = new ParentForm();
+            parent.Show();
+            return parent;
+        }
+
+        /// <summary>
+        /// Logs in through the login window that is open, or that ParentForm's timer opens 2.5 s
+        /// after the start, as the user does.
+        /// </summary>
+        internal static passwordForm Login(ParentForm parent, string user, string password)
+        {
+            passwordForm login = WaitFor<passwordForm>(parent);
+            login.UsernameTextBox.Text = user;
+            login.PasswordTextBox.Text = password;
+            Click(login, "btnOK");
+            return login;
+        }
+
+        internal static T WaitFor<T>(ParentForm parent) where T : Form
+        {
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 10000)
+            {
+                foreach (Form child in parent.MdiChildren)
+                    if (child is T && !child.IsDisposed)
+                        return (T)child;
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            throw new System.TimeoutException(typeof(T).Name + " did not open");
+        }
+
+        internal static void Click(Control form, string buttonName)
+        {
+            ((Button)form.Controls.Find(buttonName, true)[0]).PerformClick();
+        }
+
+        internal static void Close(ParentForm parent)
+        {
+            foreach (Form child in parent.MdiChildren)
+                child.Dispose();
+            parent.Dispose();
+        }
+    }
+}
