@@ -302,7 +302,7 @@ namespace AlmeNia
             grid.Columns["Ref"].Visible = false;
             grid.Columns["Ref"].HeaderText = "Ref";
             grid.Columns["Ref"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            grid.Columns["Ref"].Width = 0;
+            grid.Columns["Ref"].Width = grid.Columns["Ref"].MinimumWidth;
 
             grid.Columns[Properties.Resources.ColumnCouple].Visible = true;
             grid.Columns[Properties.Resources.ColumnCouple].HeaderText = Properties.Resources.ColumnCouple;
@@ -366,7 +366,7 @@ namespace AlmeNia
             grid.Columns["Ref"].Visible = false;
             grid.Columns["Ref"].HeaderText = "Ref";
             grid.Columns["Ref"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            grid.Columns["Ref"].Width = 0;
+            grid.Columns["Ref"].Width = grid.Columns["Ref"].MinimumWidth;
 
             grid.Columns[Properties.Resources.ColumnUser].Visible = true;
             grid.Columns[Properties.Resources.ColumnUser].HeaderText = Properties.Resources.ColumnUser;
@@ -783,7 +783,7 @@ namespace AlmeNia
             grid.Columns["Ref"].Visible = false;
             grid.Columns["Ref"].HeaderText = "Ref";
             grid.Columns["Ref"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            grid.Columns["Ref"].Width = 0;
+            grid.Columns["Ref"].Width = grid.Columns["Ref"].MinimumWidth;
 
             grid.Columns[Properties.Resources.ColumnName].Visible = true;
             grid.Columns[Properties.Resources.ColumnName].HeaderText = Properties.Resources.ColumnName;
@@ -814,7 +814,7 @@ namespace AlmeNia
             // userRef is kept for lookups but never shown.
             grid.Columns["userRef"].Visible = false;
             grid.Columns["userRef"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            grid.Columns["userRef"].Width = 0;
+            grid.Columns["userRef"].Width = grid.Columns["userRef"].MinimumWidth;
         }
 
 

@@ -1345,7 +1345,7 @@ namespace AlmeNia
             grid.Columns["Ref"].HeaderText = "Ref";
             grid.Columns["Ref"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
             // A width of zero keeps this column out of layout even if it is made visible.
-            grid.Columns["Ref"].Width = 0;
+            grid.Columns["Ref"].Width = grid.Columns["Ref"].MinimumWidth;
 
             //macro name
             grid.Columns[Properties.Resources.MMGridColMacroName].Visible = true;
@@ -1379,17 +1379,17 @@ namespace AlmeNia
             //userRef
             grid.Columns["userRef"].Visible = false;
             grid.Columns["userRef"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            grid.Columns["userRef"].Width = 0;
+            grid.Columns["userRef"].Width = grid.Columns["userRef"].MinimumWidth;
 
             //full description
             grid.Columns["Full Description"].Visible = false;
             grid.Columns["Full Description"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            grid.Columns["Full Description"].Width = 0;
+            grid.Columns["Full Description"].Width = grid.Columns["Full Description"].MinimumWidth;
 
             //DateTimeStamp
             grid.Columns["DateTimeStamp"].Visible = false;
             grid.Columns["DateTimeStamp"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            grid.Columns["DateTimeStamp"].Width = 0;
+            grid.Columns["DateTimeStamp"].Width = grid.Columns["DateTimeStamp"].MinimumWidth;
             grid.Columns["DateTimeStamp"].SortMode = DataGridViewColumnSortMode.Automatic;
         }        
 
@@ -1473,7 +1473,7 @@ namespace AlmeNia
             grid.Columns["Ref"].Visible = false;
             grid.Columns["Ref"].HeaderText = "Ref";
             grid.Columns["Ref"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            grid.Columns["Ref"].Width = 0;
+            grid.Columns["Ref"].Width = grid.Columns["Ref"].MinimumWidth;
 
             //couple name
             grid.Columns[Properties.Resources.ColumnCouple].Visible = true;

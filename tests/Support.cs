@@ -145,6 +145,40 @@ namespace AlmeNia.Tests
             throw new System.TimeoutException(typeof(T).Name + " did not open");
         }
 
+        /// <summary>Opens a window from the menu bar, as the user does: menu text, then item text.</summary>
+        internal static void Menu(ParentForm parent, params string[] path)
+        {
+            ToolStripItemCollection items = parent.MainMenuStrip.Items;
+            foreach (string text in path)
+                foreach (ToolStripItem item in items)
+                    if (item.Text.Replace("&", "") == text)
+                    {
+                        if (text == path[path.Length - 1])
+                            item.PerformClick();
+                        else
+                            items = ((ToolStripMenuItem)item).DropDownItems;
+                        break;
+                    }
+        }
+
+        /// <summary>A click on a grid row: the grid's MouseUp handler reads the current row.</summary>
+        internal static void ClickRow(DataGridView grid, int row)
+        {
+            foreach (DataGridViewCell cell in grid.Rows[row].Cells)
+                if (cell.Visible)
+                {
+                    grid.CurrentCell = cell;
+                    break;
+                }
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+        }
+
+        internal static T Find<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
         internal static void Click(Control form, string buttonName)
         {
             ((Button)form.Controls.Find(buttonName, true)[0]).PerformClick();
