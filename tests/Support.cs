@@ -16,6 +16,7 @@ namespace AlmeNia.Tests
         // CommonDocuments is "" on Mono, so the program's "\Almenia\MONITOR\..." lands here.
         internal const string Path = "/Almenia/MONITOR/AlmeniaMonitorDDBBv2.mdb";
         internal const string Copy = "/Almenia/MONITOR/AlmeniaMonitorDDBBv2_lastCopy.mdb";
+        internal static readonly string Folder = System.IO.Path.GetDirectoryName(typeof(Db).Assembly.Location);
 
         /// <summary>The base schema and seed rows, as the README's command creates them.</summary>
         internal static void Fresh()
@@ -23,7 +24,7 @@ namespace AlmeNia.Tests
             Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path));
             File.Delete(Path);
             File.Delete(Copy);
-            string script = File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AlmeniaMonitorDDBBv2.sql"));
+            string script = File.ReadAllText(System.IO.Path.Combine(Folder, "AlmeniaMonitorDDBBv2.sql"));
             Execute(script);
         }
 
@@ -69,7 +70,6 @@ namespace AlmeNia.Tests
         readonly Timer timer = new Timer { Interval = 50 };
         internal readonly List<string> Seen = new List<string>();
         internal Func<string, DialogResult> Answer = text => DialogResult.OK;
-        internal Action<Form> OnModal;
 
         internal Dialogs()
         {
@@ -87,8 +87,8 @@ namespace AlmeNia.Tests
                             answer = answer == DialogResult.OK ? DialogResult.Yes : answer == DialogResult.Cancel ? DialogResult.No : answer;
                         form.DialogResult = answer;
                     }
-                    else if (form.Modal && OnModal != null)
-                        OnModal(form);
+                    else if (form is frmInfo && form.Visible && form.DialogResult == DialogResult.None)
+                        form.DialogResult = Answer(((frmInfo)form).getInfoTextBox.Text);
                 }
             };
             timer.Start();
@@ -104,6 +104,28 @@ namespace AlmeNia.Tests
         {
             timer.Stop();
             timer.Dispose();
+        }
+    }
+
+    /// <summary>The device stand-in (stubs/Device) on the port of the program's settings, with given readings.</summary>
+    sealed class Device : IDisposable
+    {
+        readonly System.Diagnostics.Process process;
+
+        internal Device(string readings)
+        {
+            string file = System.IO.Path.Combine(Db.Folder, "test-readings.txt");
+            File.WriteAllText(file, readings);
+            process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono",
+                "\"" + System.IO.Path.Combine(Db.Folder, "DeviceStandIn.exe") + "\" \"" + file + "\" " + Properties.Settings.Default.DevicePort)
+            { UseShellExecute = false, RedirectStandardOutput = true });
+            process.StandardOutput.ReadLine();
+        }
+
+        public void Dispose()
+        {
+            process.Kill();
+            process.WaitForExit();
         }
     }
 
@@ -174,6 +196,17 @@ namespace AlmeNia.Tests
                 .Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
         }
 
+        /// <summary>Lets the program run (its timers, workers and windows) for a while.</summary>
+        internal static void Pump(int milliseconds, Func<bool> until = null)
+        {
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < milliseconds && (until == null || !until()))
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
         internal static T Find<T>(Control form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true)[0];
@@ -184,10 +217,15 @@ namespace AlmeNia.Tests
             ((Button)form.Controls.Find(buttonName, true)[0]).PerformClick();
         }
 
+        /// <summary>Closes the program's windows, the tubes' panels and whatever dialog is left.</summary>
         internal static void Close(ParentForm parent)
         {
             foreach (Form child in parent.MdiChildren)
                 child.Dispose();
+            foreach (MultiTubProcess process in parent.getParameters.getSetUserProcessesList)
+                process.getSetProcessGui.Dispose();
+            if (parent.frmInfo != null)
+                parent.frmInfo.Dispose();
             parent.Dispose();
         }
     }

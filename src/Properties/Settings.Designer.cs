@@ -12,5 +12,22 @@ namespace AlmeNia.Properties {
                 return defaultInstance;
             }
         }
+
+        /// <summary>The address the measuring device answers on.</summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("localhost")]
+        public string DeviceHost {
+            get {
+                return ((string)(this["DeviceHost"]));
+            }
+        }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("5055")]
+        public int DevicePort {
+            get {
+                return ((int)(this["DevicePort"]));
+            }
+        }
     }
 }

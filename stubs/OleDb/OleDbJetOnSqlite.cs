@@ -27,7 +27,6 @@ namespace System.Data.OleDb
     {
         readonly string path;
         internal SqliteConnection inner;
-        internal readonly List<OleDbDataReader> readers = new List<OleDbDataReader>();
         static bool lastRegistered;
 
         public OleDbConnection(string connectionString)
@@ -65,8 +64,6 @@ namespace System.Data.OleDb
 
         public void Close()
         {
-            foreach (OleDbDataReader reader in readers.ToArray())
-                reader.Close();
             if (inner != null)
                 inner.Dispose();
             inner = null;
@@ -133,10 +130,8 @@ namespace System.Data.OleDb
 
         public OleDbDataReader ExecuteReader(CommandBehavior behavior)
         {
-            SqliteCommand command = Prepare(text);
-            OleDbDataReader reader = new OleDbDataReader(Run(() => command.ExecuteReader(behavior)), Connection);
-            Connection.readers.Add(reader);
-            return reader;
+            using (SqliteCommand command = Prepare(text))
+                return new OleDbDataReader(Run(() => command.ExecuteReader(behavior)));
         }
 
         public void Cancel()
@@ -225,31 +220,48 @@ namespace System.Data.OleDb
         }
     }
 
+    /// <summary>
+    /// The rows are read at once and the SQLite statement closed, so an open reader holds no lock
+    /// (Jet lets a reader stay open while another connection writes).
+    /// </summary>
     public class OleDbDataReader : IDisposable
     {
-        readonly SqliteDataReader inner;
-        readonly OleDbConnection connection;
-        readonly bool hasRows;
+        readonly string[] names;
+        readonly string[] declaredTypes;
+        readonly List<object[]> rows = new List<object[]>();
+        int current = -1;
 
-        internal OleDbDataReader(SqliteDataReader reader, OleDbConnection owner)
+        internal OleDbDataReader(SqliteDataReader reader)
         {
-            inner = reader;
-            connection = owner;
-            // SQLite's answer changes once the rows are read; Jet's does not.
-            hasRows = reader.HasRows;
+            using (reader)
+            {
+                names = new string[reader.FieldCount];
+                declaredTypes = new string[reader.FieldCount];
+                for (int i = 0; i < names.Length; i++)
+                {
+                    names[i] = reader.GetName(i);
+                    declaredTypes[i] = reader.GetDataTypeName(i) ?? "";
+                }
+                while (OleDbCommand.Run(() => reader.Read()))
+                {
+                    object[] row = new object[names.Length];
+                    reader.GetValues(row);
+                    rows.Add(row);
+                }
+            }
         }
 
-        public bool HasRows { get { return hasRows; } }
-        public int FieldCount { get { return inner.FieldCount; } }
+        public bool HasRows { get { return rows.Count > 0; } }
+        public int FieldCount { get { return names.Length; } }
 
-        public bool Read() { return OleDbCommand.Run(() => inner.Read()); }
+        public bool Read() { return ++current < rows.Count; }
 
-        public string GetName(int i) { return inner.GetName(i); }
+        public string GetName(int i) { return names[i]; }
 
         /// <summary>The type Jet gives a column of the declared type, or null for an expression.</summary>
         public Type GetFieldType(int i)
         {
-            switch (inner.GetDataTypeName(i).ToUpperInvariant())
+            switch (declaredTypes[i].ToUpperInvariant())
             {
                 case "COUNTER": case "AUTOINCREMENT": case "LONG": case "INTEGER": case "INT": return typeof(int);
                 case "SHORT": case "SMALLINT": return typeof(short);
@@ -261,9 +273,16 @@ namespace System.Data.OleDb
             }
         }
 
+        object Raw(int i)
+        {
+            if (current < 0 || current >= rows.Count)
+                throw new InvalidOperationException("No data exists for the row/column.");
+            return rows[current][i];
+        }
+
         public object GetValue(int i)
         {
-            object raw = inner.GetValue(i);
+            object raw = Raw(i);
             if (raw == null || raw is DBNull)
                 return DBNull.Value;
             Type type = GetFieldType(i);
@@ -273,16 +292,16 @@ namespace System.Data.OleDb
             return Convert.ChangeType(raw, type);
         }
 
-        public bool IsDBNull(int i) { return inner.IsDBNull(i); }
-        public int GetInt32(int i) { return Convert.ToInt32(inner.GetValue(i)); }
-        public short GetInt16(int i) { return Convert.ToInt16(inner.GetValue(i)); }
-        public bool GetBoolean(int i) { return Convert.ToBoolean(inner.GetValue(i)); }
-        public double GetDouble(int i) { return Convert.ToDouble(inner.GetValue(i)); }
-        public float GetFloat(int i) { return Convert.ToSingle(inner.GetValue(i)); }
+        public bool IsDBNull(int i) { return Raw(i) is DBNull; }
+        public int GetInt32(int i) { return Convert.ToInt32(Raw(i)); }
+        public short GetInt16(int i) { return Convert.ToInt16(Raw(i)); }
+        public bool GetBoolean(int i) { return Convert.ToBoolean(Raw(i)); }
+        public double GetDouble(int i) { return Convert.ToDouble(Raw(i)); }
+        public float GetFloat(int i) { return Convert.ToSingle(Raw(i)); }
 
         public string GetString(int i)
         {
-            object raw = inner.GetValue(i);
+            object raw = Raw(i);
             if (raw is string)
                 return (string)raw;
             throw new InvalidCastException("The column " + GetName(i) + " holds no text.");
@@ -294,20 +313,17 @@ namespace System.Data.OleDb
             schema.Columns.Add("ColumnName", typeof(string));
             schema.Columns.Add("ColumnOrdinal", typeof(int));
             schema.Columns.Add("DataType", typeof(Type));
-            for (int i = 0; i < inner.FieldCount; i++)
-                schema.Rows.Add(inner.GetName(i), i, GetFieldType(i) ?? typeof(object));
+            for (int i = 0; i < names.Length; i++)
+                schema.Rows.Add(names[i], i, GetFieldType(i) ?? typeof(object));
             return schema;
         }
 
         public void Close()
         {
-            inner.Close();
-            connection.readers.Remove(this);
         }
 
         public void Dispose()
         {
-            Close();
         }
     }
 
