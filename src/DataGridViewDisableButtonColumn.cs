@@ -21,6 +21,7 @@ namespace AlmeNia
     {
         private bool enabledValue;
         private bool isStartProcess;
+        private FlatStyle flatStyle = FlatStyle.Standard;
 
         public DataGridViewDisableButtonCell()
         {
@@ -34,6 +35,27 @@ namespace AlmeNia
             set { enabledValue = value; }
         }
 
+        /// <summary>
+        /// Mono's button cell refuses the Popup style that the colour swatches ask for; it is kept
+        /// here and the cell is drawn Flat there.
+        /// </summary>
+        public new FlatStyle FlatStyle
+        {
+            get { return flatStyle; }
+            set
+            {
+                flatStyle = value;
+                try
+                {
+                    base.FlatStyle = value;
+                }
+                catch (System.Exception)
+                {
+                    base.FlatStyle = FlatStyle.Flat;
+                }
+            }
+        }
+
         public bool getSetIsStartProcess
         {
             get { return isStartProcess; }
@@ -45,6 +67,7 @@ namespace AlmeNia
             DataGridViewDisableButtonCell cell = (DataGridViewDisableButtonCell)base.Clone();
             cell.Enabled = this.Enabled;
             cell.getSetIsStartProcess = this.getSetIsStartProcess;
+            cell.FlatStyle = this.FlatStyle;
             return cell;
         }
 

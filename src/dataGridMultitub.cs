@@ -1052,12 +1052,10 @@ namespace AlmeNia
             // fillprocessXMacro must already be bound before this is called.
             grid.DataSource = parent.getDataBase.getProcessXSelectedMacro(macroRef, (DataTable)grid.DataSource);
 
-            // When the DataBindingComplete handler is attached, it repaints the colours itself.
-            // Otherwise the colours are applied here, so each bind paints them only once.
-            if (!dataGridBindingCompleteEnabled)
-            {
-                addColorColumnAtProcessXMacro();
-            }
+            // The colours are applied here after every bind. The DataBindingComplete handler may
+            // repaint them, but Mono's grid raises that event only when the DataSource object
+            // itself changes, not when rows are added to the bound table.
+            addColorColumnAtProcessXMacro();
         }
 
         private void styleprocessXMacro()

@@ -750,8 +750,9 @@ namespace AlmeNia
                         }
                         
                         // The row is removed only after its name has been read for the audit
-                        // entry.
-                        dgvProcessMacroAss.Rows.RemoveAt(rowToRemove.Index);
+                        // entry. It is deleted from the bound table, which the grid follows
+                        // (Mono's grid does not pass Rows.RemoveAt on to its table).
+                        ((DataRowView)rowToRemove.DataBoundItem).Row.Delete();
                     }
                     // Nothing reaches the database here. The grids' tables are written only by
                     // Save.
@@ -862,7 +863,7 @@ namespace AlmeNia
                             prueba.processName = (string)dgvAllProcess.Rows[rowToRemove.Index].Cells[1].Value;
                             listOfAssMacroProcessChanges.Add(prueba);
                         }
-                        dgvAllProcess.Rows.RemoveAt(rowToRemove.Index);
+                        ((DataRowView)rowToRemove.DataBoundItem).Row.Delete();
                     }
                     refreshMacroProcessesData();                                            //** Refresh Plot
                 }

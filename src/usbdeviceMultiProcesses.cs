@@ -7,10 +7,10 @@ using System.Threading;
 namespace AlmeNia
 {
     /// <summary>
-    /// The measuring device. ParentForm's worker runs ReadWriteFromDevice, which keeps asking the
-    /// device for the data kind set in DataType (55: the reading of every sensor) and keeps the
-    /// answers; the tubes' sampling threads read them through GetValue. On this machine the device
-    /// is reached over a TCP connection to the address in the program's settings (DeviceHost,
+    /// The measuring device. ParentForm's worker runs ReadWriteFromDevice, which asks the device
+    /// for the data kind set in DataType (55: the reading of every sensor) each time it is set, and
+    /// keeps the answers; the tubes' sampling threads read them through GetValue. On this machine
+    /// the device is reached over a TCP connection to the address in the program's settings (DeviceHost,
     /// DevicePort); each request is the data kind on a line, each answer "id=value;id=value".
     /// </summary>
     public class usbdeviceMultiProcesses
@@ -25,7 +25,7 @@ namespace AlmeNia
         private TcpClient connection;
         private StreamReader reader;
         private StreamWriter writer;
-        private volatile uint dataType;
+        private int requested;
         private volatile bool isAttached;
         private Dictionary<String, uint> values = new Dictionary<String, uint>();
         private Dictionary<String, uint> model = new Dictionary<String, uint>();
@@ -33,8 +33,8 @@ namespace AlmeNia
 
         public uint DataType
         {
-            get { return dataType; }
-            set { dataType = value; }
+            get { return (uint)Volatile.Read(ref requested); }
+            set { requested = (int)value; }
         }
 
         /// <summary>True when the device answers at its address.</summary>
@@ -82,7 +82,7 @@ namespace AlmeNia
                         continue;
                     }
                 }
-                uint kind = dataType;
+                uint kind = DataType;
                 if (kind == 0)
                 {
                     Thread.Sleep(5);
@@ -99,6 +99,8 @@ namespace AlmeNia
                     if (answer == null)
                         throw new IOException("The device closed the connection.");
                     keepAnswer(kind, answer);
+                    // The request is served; the next one comes from the next checkDeviceState.
+                    Interlocked.CompareExchange(ref requested, 0, (int)kind);
                 }
                 catch (Exception)
                 {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Xunit;
@@ -38,8 +37,7 @@ namespace AlmeNia.Tests
         /// <summary>The start button of a grid row, as the user clicks it.</summary>
         static void StartRow(frmOnlineProcesses form, int row)
         {
-            typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(form.dgvProcesses, new object[] { new DataGridViewCellEventArgs(3, row) });
+            App.CellClick(form.dgvProcesses, 3, row, "OnCellContentClick");
         }
 
         static MultiTubProcess Tube(ParentForm parent, string volume)

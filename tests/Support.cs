@@ -40,6 +40,28 @@ namespace AlmeNia.Tests
             }
         }
 
+        /// <summary>A measured and fitted process, stored as Process Monitoring stores it (under noLinked).</summary>
+        internal static int StoreProcess(string name, string volume, string sensor, float t50, float p)
+        {
+            ddbbGestorMultitub ddbb = new ddbbGestorMultitub();
+            long now = ddbb.DateTimeToTimeStamp(DateTime.Now);
+            int[] ids = ddbb.addAMultitubProcess(new object[] { 1, name, false, sensor, now, volume });
+            MultiTubProcess process = new MultiTubProcess(volume);
+            process.getSetProcessId = ids[0];
+            process.getSetStepId = ids[1];
+            process.getSetT50 = t50;
+            process.getSetP = p;
+            process.getSetV0 = 300;
+            process.getSetVmax = 900;
+            process.getSetRegression = 0.999f;
+            process.getSetTimeToStop = 40;
+            process.getSetTime99 = 30;
+            for (float x = 0; x < 40; x += 0.4f)
+                ddbb.addAProcessData(ids[0], ids[1], new System.Drawing.PointF(x, (float)(300 + 600 / (1 + Math.Pow(x / t50, p)))));
+            ddbb.saveStepAndProcess(process, 400, 30);
+            return ids[1];
+        }
+
         internal static void Execute(string sql)
         {
             using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path + ";Version=3"))
@@ -70,6 +92,8 @@ namespace AlmeNia.Tests
         readonly Timer timer = new Timer { Interval = 50 };
         internal readonly List<string> Seen = new List<string>();
         internal Func<string, DialogResult> Answer = text => DialogResult.OK;
+        /// <summary>The file name typed into a save dialog, which is then saved.</summary>
+        internal string SaveAs;
 
         internal Dialogs()
         {
@@ -86,6 +110,15 @@ namespace AlmeNia.Tests
                         if (buttons == MessageBoxButtons.YesNo || buttons == MessageBoxButtons.YesNoCancel)
                             answer = answer == DialogResult.OK ? DialogResult.Yes : answer == DialogResult.Cancel ? DialogResult.No : answer;
                         form.DialogResult = answer;
+                    }
+                    else if (form.GetType().Name == "DialogForm" && SaveAs != null)
+                    {
+                        foreach (Control control in form.Controls)
+                            if (control is ComboBox && ((ComboBox)control).DropDownStyle != ComboBoxStyle.DropDownList)
+                                control.Text = SaveAs;
+                        foreach (Control control in form.Controls)
+                            if (control is Button && control.Text == "Save")
+                                ((Button)control).PerformClick();
                     }
                     else if (form is frmInfo && form.Visible && form.DialogResult == DialogResult.None)
                         form.DialogResult = Answer(((frmInfo)form).getInfoTextBox.Text);
@@ -205,6 +238,18 @@ namespace AlmeNia.Tests
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
+        }
+
+        /// <summary>A click on a grid cell, as the grid raises it.</summary>
+        internal static void CellClick(DataGridView grid, int column, int row, string handler = "OnCellClick")
+        {
+            typeof(DataGridView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(column, row) });
+        }
+
+        internal static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
         internal static T Find<T>(Control form, string name) where T : Control

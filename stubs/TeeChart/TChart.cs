@@ -7,13 +7,15 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AlmeNia.Tests")]
+
 namespace Steema.TeeChart
 {
     public class TChart : Control
     {
         public TChart()
         {
-            Series = new SeriesCollection();
+            Series = new SeriesCollection(this);
             Aspect = new ChartAspect();
             Axes = new ChartAxes();
             Header = new ChartHeader();
@@ -148,13 +150,16 @@ namespace Steema.TeeChart
             if (max - min < 1e-9) { max = min + 1; }
         }
 
+        /// <summary>Adding or clearing series repaints the chart; the points of a series are drawn at the next repaint.</summary>
         public class SeriesCollection
         {
             readonly List<Styles.Series> items = new List<Styles.Series>();
+            readonly TChart chart;
+            internal SeriesCollection(TChart owner) { chart = owner; }
             public int Count { get { lock (items) return items.Count; } }
             public Styles.Series this[int index] { get { lock (items) return items[index]; } }
-            public void Add(Styles.Series series) { lock (items) items.Add(series); }
-            public void Clear() { lock (items) items.Clear(); }
+            public void Add(Styles.Series series) { lock (items) items.Add(series); chart.Invalidate(); }
+            public void Clear() { lock (items) items.Clear(); chart.Invalidate(); }
             internal Styles.Series[] Snapshot() { lock (items) return items.ToArray(); }
         }
 
