@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
-using System.IO;
 using System.Windows.Forms;
 using DATAVISUALIZATIONClass;
 using Steema.TeeChart;
-using Steema.TeeChart.Styles;
 
 namespace AlmeNia
 {
@@ -181,61 +179,18 @@ namespace AlmeNia
         /// <summary>The curve and, unless hidden, the reference curve: readings and fit, raw or normalised.</summary>
         internal void refreshPlot()
         {
-            tChart.Series.Clear();
-            tChart.Aspect.View3D = false;
-            tChart.Aspect.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-            tChart.Axes.Bottom.Title.Caption = Properties.Resources.labelXaxis;
-            tChart.Axes.Left.Title.Caption = graphDataNormalize ? Properties.Resources.labelYaxis_s : Properties.Resources.labelYaxis;
-            tChart.Axes.Left.Automatic = true;
-            tChart.Axes.Bottom.Automatic = true;
-            tChart.Axes.Top.Visible = false;
-            tChart.Axes.Right.Visible = false;
-            tChart.Header.Lines = new string[] { };
-            tChart.Legend.Visible = false;
-            tChart.Panel.Brush.Color = Color.FromArgb(250, 250, 250);
-            tChart.Dock = DockStyle.Fill;
-            if (!plotPanel.Controls.Contains(tChart))
-                plotPanel.Controls.Add(tChart);
-
             MultiTubProcess process = curve(refStep);
             MultiTubProcess reference = curveReference == refStep ? null : curve(curveReference);
             if (graphDataNormalize && (process.getSetVmax == process.getSetV0 || (reference != null && reference.getSetVmax == reference.getSetV0)))
             {
                 MessageBox.Show(Properties.Resources.MMAllProcessFittingWrong, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 graphDataNormalize = false;
-                showRawNormalizeButtons();
-                tChart.Axes.Left.Title.Caption = Properties.Resources.labelYaxis;
+                dataVisualizer.showRawOrNormalized(false);
             }
-            addCurve(process, process.getSetCellBackColor);
+            dataVisualizer.prepareChart(tChart, graphDataNormalize, plotPanel);
+            dataVisualizer.addCurve(tChart, process, process.getSetCellBackColor, graphDataNormalize);
             if (reference != null && !dataVisualizer.chBoxViewReferences.Checked)
-                addCurve(reference, gridFiller.getReferenceColor);
-        }
-
-        private void addCurve(MultiTubProcess process, Color color)
-        {
-            Line data = new Line();
-            Line fit = new Line();
-            data.Color = color;
-            fit.Color = color;
-            fit.LinePen.Width = 3;
-            tChart.Series.Add(data);
-            tChart.Series.Add(fit);
-            float span = process.getSetVmax - process.getSetV0;
-            foreach (PointF point in process.getSetProcessData)
-            {
-                data.Add(point.X, graphDataNormalize ? (point.Y - process.getSetV0) / span * 100 : point.Y);
-                if (!dataVisualizer.chBoxHideFit.Checked && process.getSetT50 > 0)
-                {
-                    double value = process.getSetV0 + span / (1 + Math.Pow(point.X / process.getSetT50, process.getSetP));
-                    fit.Add(point.X, graphDataNormalize ? (value - process.getSetV0) / span * 100 : value);
-                }
-            }
-        }
-
-        private void showRawNormalizeButtons()
-        {
-            dataVisualizer.btnRawData.BackColor = graphDataNormalize ? SystemColors.Control : Color.GreenYellow;
-            dataVisualizer.btnNormalize.BackColor = graphDataNormalize ? Color.GreenYellow : SystemColors.Control;
+                dataVisualizer.addCurve(tChart, reference, gridFiller.getReferenceColor, graphDataNormalize);
         }
 
         /// <summary>The values of the curve and of the reference for the curve report.</summary>
@@ -264,47 +219,27 @@ namespace AlmeNia
         public void btnRawData_Click(object sender, EventArgs e)
         {
             graphDataNormalize = false;
-            showRawNormalizeButtons();
+            dataVisualizer.showRawOrNormalized(false);
             refreshPlot();
         }
 
         public void btnNormalizeData_Click(object sender, EventArgs e)
         {
             graphDataNormalize = true;
-            showRawNormalizeButtons();
+            dataVisualizer.showRawOrNormalized(true);
             refreshPlot();
         }
 
         /// <summary>The plot image, then the curve report (multitubProcessesReport picks this window).</summary>
         public void btnPrintData_Click(object sender, EventArgs e)
         {
-            using (Bitmap plot = tChart.Bitmap)
-            using (FileStream file = File.Create(Application.StartupPath + "\\reportPlotMultiTub.jpeg"))
-                plot.Save(file, System.Drawing.Imaging.ImageFormat.Jpeg);
-            parent.openForm(new frmReportRawMultitub());
+            dataVisualizer.printPlot(tChart);
         }
 
         /// <summary>The single-curve layout DataVisualization writes, to the file the user names.</summary>
         public void btnExportData_Click(object sender, EventArgs e)
         {
-            if (parent.getParameters.getSetUserRef == 0)
-            {
-                MessageBox.Show(Properties.Resources.InfomationLogged, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                return;
-            }
-            saveFileDialog1.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
-            saveFileDialog1.FilterIndex = 2;
-            saveFileDialog1.RestoreDirectory = true;
-            if (saveFileDialog1.ShowDialog() != DialogResult.OK || string.IsNullOrEmpty(saveFileDialog1.FileName))
-                return;
-            dataVisualizer.fileToSaveName = saveFileDialog1.FileName;
-            dataVisualizer.iniWriter();
-            if (dataVisualizer.getSetStreamWriter != null)
-            {
-                dataVisualizer.writeExporInformationLine("Multitub");
-                dataVisualizer.writeExportInformationData();
-                dataVisualizer.closeWriter();
-            }
+            dataVisualizer.exportData(saveFileDialog1);
         }
 
         public void btnGoToMultiselection_Click(object sender, EventArgs e)

@@ -727,5 +727,89 @@ namespace DATAVISUALIZATIONClass
                 }
             }
         }
+
+        /// <summary>Shows which of raw or normalised data is plotted.</summary>
+        internal void showRawOrNormalized(bool normalized)
+        {
+            btnRawData.BackColor = normalized ? SystemColors.Control : Color.GreenYellow;
+            btnNormalize.BackColor = normalized ? Color.GreenYellow : SystemColors.Control;
+        }
+
+        /// <summary>Empties the chart of a curve window and gives it the look of the process plots.</summary>
+        internal void prepareChart(Steema.TeeChart.TChart chart, bool normalized, Panel plotPanel)
+        {
+            chart.Series.Clear();
+            chart.Aspect.View3D = false;
+            chart.Aspect.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
+            chart.Axes.Bottom.Title.Caption = AlmeNia.Properties.Resources.labelXaxis;
+            chart.Axes.Left.Title.Caption = normalized ? AlmeNia.Properties.Resources.labelYaxis_s : AlmeNia.Properties.Resources.labelYaxis;
+            chart.Axes.Left.Automatic = true;
+            chart.Axes.Bottom.Automatic = true;
+            chart.Axes.Top.Visible = false;
+            chart.Axes.Right.Visible = false;
+            chart.Header.Lines = new string[] { };
+            chart.Legend.Visible = false;
+            chart.Panel.Brush.Color = Color.FromArgb(250, 250, 250);
+            chart.Dock = DockStyle.Fill;
+            if (!plotPanel.Controls.Contains(chart))
+                plotPanel.Controls.Add(chart);
+        }
+
+        /// <summary>
+        /// A process's readings and, unless the fitting is hidden, its sigmoid; normalised, V0 is
+        /// 0 % and Vmax 100 %.
+        /// </summary>
+        internal void addCurve(Steema.TeeChart.TChart chart, MultiTubProcess process, Color color, bool normalized)
+        {
+            Steema.TeeChart.Styles.Line data = new Steema.TeeChart.Styles.Line();
+            Steema.TeeChart.Styles.Line fit = new Steema.TeeChart.Styles.Line();
+            data.Color = color;
+            fit.Color = color;
+            fit.LinePen.Width = 3;
+            chart.Series.Add(data);
+            chart.Series.Add(fit);
+            float span = process.getSetVmax - process.getSetV0;
+            foreach (PointF point in process.getSetProcessData)
+            {
+                data.Add(point.X, normalized ? (point.Y - process.getSetV0) / span * 100 : point.Y);
+                if (!chBoxHideFit.Checked && process.getSetT50 > 0)
+                {
+                    double value = process.getSetV0 + span / (1 + Math.Pow(point.X / process.getSetT50, process.getSetP));
+                    fit.Add(point.X, normalized ? (value - process.getSetV0) / span * 100 : value);
+                }
+            }
+        }
+
+        /// <summary>The plot image the reports show, then the report of the open curve windows.</summary>
+        internal void printPlot(Steema.TeeChart.TChart chart)
+        {
+            using (Bitmap plot = chart.Bitmap)
+            using (FileStream file = File.Create(Application.StartupPath + "\\reportPlotMultiTub.jpeg"))
+                plot.Save(file, System.Drawing.Imaging.ImageFormat.Jpeg);
+            parentOfMyParent.openForm(new frmReportRawMultitub());
+        }
+
+        /// <summary>Only a logged-in user exports, to the file named in the dialog.</summary>
+        internal void exportData(SaveFileDialog dialog)
+        {
+            if (parentOfMyParent.getParameters.getSetUserRef == 0)
+            {
+                MessageBox.Show(AlmeNia.Properties.Resources.InfomationLogged, AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            dialog.Filter = "txt files (*.txt)|*.txt|excel files (*.xls)|*.xls";
+            dialog.FilterIndex = 2;
+            dialog.RestoreDirectory = true;
+            if (dialog.ShowDialog() != DialogResult.OK || string.IsNullOrEmpty(dialog.FileName))
+                return;
+            fileToSaveName = dialog.FileName;
+            iniWriter();
+            if (streamWriter != null)
+            {
+                writeExporInformationLine("Multitub");
+                writeExportInformationData();
+                closeWriter();
+            }
+        }
     }
 }
