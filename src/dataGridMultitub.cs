@@ -1342,7 +1342,7 @@ namespace AlmeNia
             grid.Columns["Ref"].Visible = false;
             grid.Columns["Ref"].HeaderText = "Ref";
             grid.Columns["Ref"].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
-            // A width of zero keeps this column out of layout even if it is made visible.
+            // The narrowest width the grid allows keeps this column out of the way even if it is made visible.
             grid.Columns["Ref"].Width = grid.Columns["Ref"].MinimumWidth;
 
             //macro name

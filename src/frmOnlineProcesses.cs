@@ -394,7 +394,7 @@ namespace AlmeNia
             }
         }
 
-        internal void saveProcess(ddbbGestorMultitub ddbb, MultiTubProcess process)
+        private void saveProcess(ddbbGestorMultitub ddbb, MultiTubProcess process)
         {
             foreach (PointF point in process.getSetProcessData.ToArray())
                 ddbb.addAProcessData(process.getSetProcessId, process.getSetStepId, point);
