@@ -55,6 +55,14 @@ namespace AlmeNia
             this.Close();
         }
 
+        /// <summary>Closed without a login, the Login menu item opens this window again.</summary>
+        private void passwordForm_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            ParentForm parent = (ParentForm)this.MdiParent;
+            if (parent != null && parent.getParameters.getSetUserRef == 0)
+                parent.getStripMenuItem.Text = "Login";
+        }
+
         private void InitializeComponent()
         {
             this.lblUser = new System.Windows.Forms.Label();
@@ -127,6 +135,7 @@ namespace AlmeNia
             this.MinimizeBox = false;
             this.Name = "passwordForm";
             this.Text = "Login";
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.passwordForm_FormClosed);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

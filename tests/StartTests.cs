@@ -93,6 +93,11 @@ namespace AlmeNia.Tests
                 Assert.NotEqual("Logout", parent.getStripMenuItem.Text);
                 Assert.False(parent.getMenuProcess[0].Available);
                 Assert.False(parent.getOpenProcess.Available);
+
+                App.Click(App.WaitFor<passwordForm>(parent), "btnCancel");
+                parent.getStripMenuItem.PerformClick();
+                App.Login(parent, "admin", "admin");
+                Assert.Equal("Logout", parent.getStripMenuItem.Text);
             }
             App.Close(parent);
         }
