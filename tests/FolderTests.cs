@@ -9,18 +9,6 @@ namespace AlmeNia.Tests
 {
     public class FolderTests
     {
-        static ParentForm StartWithProcesses()
-        {
-            Db.Upgraded();
-            Db.Execute("INSERT INTO t_Couples (AlmeNia, QCR) VALUES ('V1', 'S1'), ('V2', 'S2'); " +
-                "INSERT INTO t_ProcessTemplate (ProductName, LastUserMod, LastDateMod, Steps, Description) VALUES ('F1', 1, 0, 0, 'first')");
-            Db.StoreProcess("P1", "V1", "S1", 6, 3);
-            Db.StoreProcess("P2", "V2", "S2", 10, 2);
-            ParentForm parent = new ParentForm();
-            parent.Show();
-            return parent;
-        }
-
         static frmMultitubProcessMacro OpenFolders(ParentForm parent)
         {
             App.Login(parent, "admin", "admin");
@@ -85,7 +73,7 @@ namespace AlmeNia.Tests
         [Fact]
         public void A_folder_without_name_with_a_name_in_use_or_holding_processes_is_refused()
         {
-            ParentForm parent = StartWithProcesses();
+            ParentForm parent = App.Start(Db.TwoProcesses);
             Db.Execute("UPDATE t_Process SET TemplateId = 3 WHERE Lot = 'P1'");
             using (Dialogs dialogs = new Dialogs())
             {
@@ -106,7 +94,7 @@ namespace AlmeNia.Tests
         [Fact]
         public void Processes_move_into_a_folder_get_a_reference_and_are_plotted_printed_and_exported()
         {
-            ParentForm parent = StartWithProcesses();
+            ParentForm parent = App.Start(Db.TwoProcesses);
             string export = Path.Combine(Db.Folder, "folder-export.xls");
             File.Delete(export);
             using (Dialogs dialogs = new Dialogs())
@@ -171,7 +159,7 @@ namespace AlmeNia.Tests
         [Fact]
         public void The_curve_window_refits_saves_prints_and_exports_one_curve()
         {
-            ParentForm parent = StartWithProcesses();
+            ParentForm parent = App.Start(Db.TwoProcesses);
             Db.Execute("UPDATE t_Steps SET isTemplate = 1 WHERE StepId = 2");
             string export = Path.Combine(Db.Folder, "curve-export.xls");
             File.Delete(export);

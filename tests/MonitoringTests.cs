@@ -47,11 +47,11 @@ namespace AlmeNia.Tests
 
         static ParentForm StartWithDevices()
         {
-            Db.Upgraded();
-            Db.Execute("INSERT INTO t_Couples (AlmeNia, QCR) VALUES ('V1', 'S1'), ('V2', 'S2'); UPDATE t_ProcessParameters SET samplingRate = 100");
-            ParentForm parent = new ParentForm();
-            parent.Show();
-            return parent;
+            return App.Start(() =>
+            {
+                Db.Devices();
+                Db.Execute("UPDATE t_ProcessParameters SET samplingRate = 100");
+            });
         }
 
         [Fact]

@@ -12,17 +12,13 @@ namespace AlmeNia.Tests
         /// <summary>P1 and P2 in folder F1 (TemplateId 3), P2 its reference; P3 under noLinked.</summary>
         static ParentForm StartWithFolder()
         {
-            Db.Upgraded();
-            Db.Execute("INSERT INTO t_Couples (AlmeNia, QCR) VALUES ('V1', 'S1'), ('V2', 'S2'); " +
-                "INSERT INTO t_ProcessTemplate (ProductName, LastUserMod, LastDateMod, Steps, Description) VALUES ('F1', 1, 0, 0, 'first')");
-            Db.StoreProcess("P1", "V1", "S1", 6, 3);
-            Db.StoreProcess("P2", "V2", "S2", 10, 2);
-            Db.StoreProcess("P3", "V1", "S1", 8, 2);
-            Db.Execute("UPDATE t_Process SET TemplateId = 3 WHERE Lot IN ('P1', 'P2'); UPDATE t_StepTemplate SET TemplateId = 3 WHERE TemplateStepId IN (1, 2); " +
-                "UPDATE t_Steps SET isTemplate = 1 WHERE StepId = 2");
-            ParentForm parent = new ParentForm();
-            parent.Show();
-            return parent;
+            return App.Start(() =>
+            {
+                Db.TwoProcesses();
+                Db.StoreProcess("P3", "V1", "S1", 8, 2);
+                Db.Execute("UPDATE t_Process SET TemplateId = 3 WHERE Lot IN ('P1', 'P2'); UPDATE t_StepTemplate SET TemplateId = 3 WHERE TemplateStepId IN (1, 2); " +
+                    "UPDATE t_Steps SET isTemplate = 1 WHERE StepId = 2");
+            });
         }
 
         static frmMultitubProcesses Open(ParentForm parent)

@@ -40,6 +40,21 @@ namespace AlmeNia.Tests
             }
         }
 
+        /// <summary>The devices V1 (Monitor S1) and V2 (S2), and the folder F1 (TemplateId 3).</summary>
+        internal static void Devices()
+        {
+            Execute("INSERT INTO t_Couples (AlmeNia, QCR) VALUES ('V1', 'S1'), ('V2', 'S2'); " +
+                "INSERT INTO t_ProcessTemplate (ProductName, LastUserMod, LastDateMod, Steps, Description) VALUES ('F1', 1, 0, 0, 'first')");
+        }
+
+        /// <summary>The devices and folder, and the processes P1 (on V1) and P2 (on V2) under noLinked.</summary>
+        internal static void TwoProcesses()
+        {
+            Devices();
+            StoreProcess("P1", "V1", "S1", 6, 3);
+            StoreProcess("P2", "V2", "S2", 10, 2);
+        }
+
         /// <summary>A measured and fitted process, stored as Process Monitoring stores it (under noLinked).</summary>
         internal static int StoreProcess(string name, string volume, string sensor, float t50, float p)
         {
@@ -165,9 +180,12 @@ namespace AlmeNia.Tests
     /// <summary>The program's main window as Program.CS starts it, after the splash's upgrade.</summary>
     static class App
     {
-        internal static ParentForm Start()
+        /// <summary>prepare adds the test's own rows to the upgraded database before the start.</summary>
+        internal static ParentForm Start(Action prepare = null)
         {
             Db.Upgraded();
+            if (prepare != null)
+                prepare();
             ParentForm parent = new ParentForm();
             parent.Show();
             return parent;
