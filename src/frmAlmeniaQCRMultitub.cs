@@ -110,7 +110,7 @@ namespace AlmeNia
                     this.parent.getDataBase.addAudit(info, this.parent.getParameters.getSetUserRef);
                     break;
                 case "btnUpdate":
-                    info = "[Almenia-Monitor couples update]: " + "[Almenia]=" + txtLLnnnn.Text + " [Old Monitor]=" + oldAlmenia + " [Monitor]=" + txtName.Text + " [Old Monitor]" + oldAlmeniaId;
+                    info = "[Almenia-Monitor couples update]: " + "[Almenia]=" + txtLLnnnn.Text + " [Old Almenia]=" + oldAlmenia + " [Monitor]=" + txtName.Text + " [Old Monitor]=" + oldAlmeniaId;
                     this.parent.getDataBase.addAudit(info, this.parent.getParameters.getSetUserRef);
                     break;
             }

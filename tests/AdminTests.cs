@@ -117,7 +117,7 @@ namespace AlmeNia.Tests
                 string[] lines = audit.txtAudit.Text.Trim().Split('\n');
                 Assert.Equal(2, lines.Length);
                 Assert.EndsWith("admin\t[Almenia-Monitor couples new]: [Almenia]=V1 [Monitor]=S1", lines[0]);
-                Assert.Contains("[Almenia-Monitor couples update]: [Almenia]=V1 [Old Monitor]=V1 [Monitor]=S9", lines[1]);
+                Assert.EndsWith("admin\t[Almenia-Monitor couples update]: [Almenia]=V1 [Old Almenia]=V1 [Monitor]=S9 [Old Monitor]=S1", lines[1]);
 
                 App.Find<DateTimePicker>(audit, "dtpFrom").Value = DateTime.Today.AddDays(-3);
                 App.Find<DateTimePicker>(audit, "dtpTo").Value = DateTime.Today.AddDays(-2);
