@@ -459,6 +459,7 @@ namespace AlmeNia
                 processMacro.getSetValuesExcluded = (int)drGrid.Cells[16].Value;
                 processMacro.getSetSamplingRate = (int)drGrid.Cells[17].Value;
                 processMacro.getSetTime99 = (int)drGrid.Cells[18].Value;
+                processMacro.getSetProcessDate = parent.getDataBase.DateTimeToTimeStamp(DateTime.ParseExact((string)drGrid.Cells[12].Value, "dd/MM/yy HH:mm", null));
                 parent.getParameters.getSetUserProcessesList.Add(processMacro);
             }
             // Raw data is loaded only after the list is complete, with one database query per

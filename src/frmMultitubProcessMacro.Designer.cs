@@ -369,21 +369,21 @@ namespace AlmeNia
                 case "btnAddMacro":
                     comment = "[New Folder]:"
                                                 + " [Folder Name]=" + txtBoxMacroName.Text +
-                                                " [Description]=" + ((rtBoxMacroDescription.Text.Length > 20) ? rtBoxMacroDescription.Text.Substring(0, 20) : "");
+                                                " [Description]=" + ((rtBoxMacroDescription.Text.Length > 20) ? rtBoxMacroDescription.Text.Substring(0, 20) : rtBoxMacroDescription.Text);
                                                 
                     break;
                 case "btnModifyMacro":
                     comment = "[Update Folder]:" 
                                             + " [Folder Name]=" + txtBoxMacroName.Text +
                                             " [Old Folder Name]=" + oldMacroCRUValues[0];
-                    comment += " [Description]=" + ((rtBoxMacroDescription.Text.Length > 20) ? rtBoxMacroDescription.Text.Substring(0, 20) : "") +
+                    comment += " [Description]=" + ((rtBoxMacroDescription.Text.Length > 20) ? rtBoxMacroDescription.Text.Substring(0, 20) : rtBoxMacroDescription.Text) +
                                                  " [Old Description]=" + ((oldMacroCRUValues[1].Length > 20) ? oldMacroCRUValues[1].Substring(0, 20) : oldMacroCRUValues[1]);
                     oldMacroCRUValues = new string[2];
                     break;
                 case "btnRemoveMacro":
                     comment = "[Removed Folder]:" 
                                                 + " [Folder Name]=" + txtBoxMacroName.Text +
-                                                " [Description]=" + ((rtBoxMacroDescription.Text.Length > 20) ? rtBoxMacroDescription.Text.Substring(0, 20) : "");
+                                                " [Description]=" + ((rtBoxMacroDescription.Text.Length > 20) ? rtBoxMacroDescription.Text.Substring(0, 20) : rtBoxMacroDescription.Text);
                     break;
                 case "btnHideMacro":
                     if(sender.Text == "Enable Folder")

@@ -47,6 +47,7 @@ namespace AlmeNia.Tests
                 SelectFolder(form, "F1");
                 Assert.Equal("F1", App.Find<TextBox>(form, "txtBoxMacroName").Text);
                 form.setMacroName = "F2";
+                form.setDescription = "December runs";
                 App.Click(form, "btnModifyMacro");
                 Assert.Equal(new[] { "F2", "Processes Trash" }, Folders(form));
 
@@ -63,8 +64,8 @@ namespace AlmeNia.Tests
                 SelectFolder(form, "F2");
                 App.Click(form, "btnRemoveMacro");
                 Assert.Equal(new[] { "Processes Trash" }, Folders(form));
-                Assert.Equal(new[] { "[New Folder]: [Folder Name]=F1 [Description]=A folder for the tes", "[Update Folder]: [Folder Name]=F2 [Old Folder Name]=F1 [Description]=A folder for the tes [Old Description]=A folder for the tes",
-                    "[Disable Folder]: [Folder Name]=F2", "[Enabled Folder]: [Folder Name]=F2", "[Removed Folder]: [Folder Name]=F2 [Description]=A folder for the tes" },
+                Assert.Equal(new[] { "[New Folder]: [Folder Name]=F1 [Description]=A folder for the tes", "[Update Folder]: [Folder Name]=F2 [Old Folder Name]=F1 [Description]=December runs [Old Description]=A folder for the tes",
+                    "[Disable Folder]: [Folder Name]=F2", "[Enabled Folder]: [Folder Name]=F2", "[Removed Folder]: [Folder Name]=F2 [Description]=December runs" },
                     Lines("SELECT Message FROM t_Logs ORDER BY LogId"));
             }
             App.Close(parent);
@@ -149,6 +150,7 @@ namespace AlmeNia.Tests
                 dialogs.SaveAs = export;
                 App.Click(form.dataVisualizer, "btnOnLine");
                 string[] lines = File.ReadAllLines(export);
+                Assert.StartsWith("Date: \t" + parent.getDataBase.timeStampToDateTime((long)Db.Scalar("SELECT ProcessStart FROM t_Process WHERE Lot = 'P1'")), lines[0]);
                 Assert.StartsWith("Name: \tP1", lines[1]);
                 Assert.Equal(100 + 12, lines.Length);
                 Assert.Empty(dialogs.Seen.Where(text => !text.StartsWith("Add the") && !text.StartsWith("Remove the") && !text.StartsWith("Save the")));
@@ -165,6 +167,7 @@ namespace AlmeNia.Tests
             File.Delete(export);
             using (Dialogs dialogs = new Dialogs())
             {
+                string date = parent.getDataBase.timeStampToDateTime((long)Db.Scalar("SELECT ProcessStart FROM t_Process WHERE Lot = 'P1'"));
                 App.Login(parent, "admin", "admin");
                 App.Menu(parent, "Administration", "Add/Manage Folders", "Manage Folders/Files");
                 frmMacroProcessAdministration folders = App.WaitFor<frmMacroProcessAdministration>(parent);
@@ -195,12 +198,13 @@ namespace AlmeNia.Tests
                 App.Click(form.dataVisualizer, "btnPrint");
                 frmReportRawMultitub report = App.WaitFor<frmReportRawMultitub>(parent);
                 Assert.Contains("<h2>Curve report</h2>", File.ReadAllText(report.reportPath));
-                Assert.Contains("<td>P1</td><td>V1</td><td>S1</td>", File.ReadAllText(report.reportPath));
+                Assert.Contains("<td>" + date + "</td><td>P1</td><td>V1</td><td>S1</td>", File.ReadAllText(report.reportPath));
                 report.Dispose();
 
                 dialogs.SaveAs = export;
                 App.Click(form.dataVisualizer, "btnOnLine");
                 string[] lines = File.ReadAllLines(export);
+                Assert.Equal("Date: \t" + date + "\t \t \t", lines[0]);
                 Assert.Equal("Name: \tP1\t \t \t", lines[1]);
                 Assert.Equal("tf: \t20\t \t \t", lines[6]);
                 Assert.Equal("Running average: \t5\t \t \t", lines[12]);
