@@ -136,13 +136,13 @@ namespace AlmeNia
                 case "macrosList":
                     gridKind = kind;
                     grid.MouseUp -= new MouseEventHandler(GridGenData_MouseUp);
-                    fillMacroData(false);
+                    fillMacroData(true);
                     grid.MouseUp += new MouseEventHandler(GridGenData_MouseUp);
                     break;
                 case "macrosListNoVisible":
                     gridKind = kind;
                     grid.MouseUp -= new MouseEventHandler(GridGenData_MouseUp);
-                    fillMacroData(true);
+                    fillMacroData(false);
                     grid.MouseUp += new MouseEventHandler(GridGenData_MouseUp);
                     break;
                 case "processesXMacro":

@@ -91,7 +91,7 @@ namespace AlmeNia
         {
             myConnection.Close();
             myCommand.Connection.Close(); 
-            myDataReader.Close();
+            if (myDataReader != null) myDataReader.Close();
         }
 
 
@@ -182,6 +182,7 @@ namespace AlmeNia
             catch (System.Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                result = false;
             }
             finally
             {
@@ -311,10 +312,10 @@ namespace AlmeNia
 
         internal void populateLotsList(string query, ref DataTable dataTable)
         {
-            openDDBB_Reader(query);
             DataRow row1 = null;
             try
             {
+                openDDBB_Reader(query);
                 if (myDataReader.HasRows)
                     while (myDataReader.Read())
                     {
@@ -338,10 +339,10 @@ namespace AlmeNia
 
         internal void populateStepsList(string query, ref DataTable dataTable)
         {
-            openDDBB_Reader(query);
             DataRow row1 = null;
             try
             {
+                openDDBB_Reader(query);
                 if (myDataReader.HasRows)
                     while (myDataReader.Read())
                     {
@@ -1221,6 +1222,9 @@ namespace AlmeNia
             catch (System.Exception ex)
             {
                 MessageBox.Show(ex.Message, AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                result.Add(0);
+                result.Add(0);
+                result.Add(0);
             }
             finally
             {
@@ -1923,6 +1927,7 @@ namespace AlmeNia
             catch (System.Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                rows_Affected = false;
             }
             finally
             {
@@ -1938,7 +1943,7 @@ namespace AlmeNia
             bool isDone = false;
             try
             {
-                if (userExits(val_1, val_2) == false)
+                if (userExits(val_1, @ref) == false)
                 {
 
                     query = "UPDATE t_User SET UserName = ?, PassW = ?, IsAdm = ? WHERE UserRef = ?";
@@ -2077,14 +2082,14 @@ namespace AlmeNia
         #endregion UpdateData
         #region Insert New Data
 
-        private bool userExits(string usern, string passw)
+        private bool userExits(string usern, int userRef)
         {
             string query = null;
             bool exits = false;
             try
             {
-                query = "SELECT * FROM t_User WHERE UserName =? AND PassW =? AND Active=1";
-                openDDBB_Reader(query, usern, passw);
+                query = "SELECT * FROM t_User WHERE UserName =? AND UserRef <>? AND Active=1";
+                openDDBB_Reader(query, usern, userRef);
 
                 if (myDataReader.HasRows)
                 {
@@ -2142,7 +2147,7 @@ namespace AlmeNia
             int rows_Affected = 0;
             DialogResult result = DialogResult.None;
             bool isDone = false;
-            if (userExits(usern, passw) == false)
+            if (userExits(usern, -1) == false)
             {
                 try
                 {
@@ -2346,6 +2351,10 @@ namespace AlmeNia
                     MessageBox.Show(ex.Message, AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     isDone = false;
                 }
+                finally
+                {
+                    this.closeDDBB_NQ();
+                }
             }
             return isDone;
         }
@@ -2374,6 +2383,10 @@ namespace AlmeNia
             catch (System.Exception ex)
             {
                 MessageBox.Show(ex.Message, AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            }
+            finally
+            {
+                this.closeDDBB_NQ();
             }
             return ref_;
         }
@@ -2555,6 +2568,10 @@ namespace AlmeNia
             {
                 MessageBox.Show(ex.Message, AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 isDone = false;
+            }
+            finally
+            {
+                this.closeDDBB_NQ();
             }
 
 
@@ -2741,6 +2758,7 @@ namespace AlmeNia
             {
                 this.closeDDBB_NQ();
             }
+            if (result == DialogResult.Cancel) return isDone;
             try
             {
                 query = "DELETE * FROM t_Process WHERE RegID = ?";

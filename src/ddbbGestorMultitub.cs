@@ -138,6 +138,7 @@ namespace AlmeNia {
       }
       catch (Exception exc) {
         MessageBox.Show(exc.Message, null);
+        resultCode = false;
       } finally{
         closeDDBB_NQ();
       }
@@ -163,12 +164,12 @@ namespace AlmeNia {
           myCommand.ExecuteNonQuery();
           myTrans.Commit();
         } catch(OleDbException oleDbException) { //Potencial error al querer eliminar una tabla padre
-          // Only this OleDb error code is turned into the referenced-record warning and a false
-          // result. Other OleDb errors are caught here with no message.
+          // Only this OleDb error code is turned into the referenced-record warning. Other OleDb
+          // errors show their own message. Either way the result is false.
           if(oleDbException.ErrorCode.ToString().Equals("-2147467259")) {
             MessageBox.Show(Properties.Resources.UserWithProcesses, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             resultCode = false;
-          }
+          } else { MessageBox.Show(oleDbException.Message, null); resultCode = false; }
         }catch(Exception exc) { 
           MessageBox.Show(exc.Message, null, MessageBoxButtons.OK , MessageBoxIcon.Information);
           resultCode = false;
@@ -197,9 +198,8 @@ namespace AlmeNia {
         myCommandText = "SELECT t_ProcessTemplate.TemplateId, t_ProcessTemplate.ProductName, t_ProcessTemplate.Description, t_User.UserName, ";
         myCommandText += " t_ProcessTemplate.LastDateMod, t_ProcessTemplate.LastUserMod FROM t_User, t_ProcessTemplate ";
         myCommandText += "WHERE t_User.UserRef= t_ProcessTemplate.LastUserMod AND t_ProcessTemplate.Steps = 0 ";
-        // The bool is concatenated into the SQL as its C# text, and the result is ordered by
-        // product name.
-        myCommandText += "AND t_ProcessTemplate.ProductName <> 'noLinked' AND t_ProcessTemplate.Hide =" + isVisible + " ORDER BY ProductName";   
+        // Hide is stored inverted (0 visible, 1 hidden), and the result is ordered by product name.
+        myCommandText += "AND t_ProcessTemplate.ProductName <> 'noLinked' AND t_ProcessTemplate.Hide =" + (isVisible ? 0 : 1) + " ORDER BY ProductName";   
         openDDBB_Reader(myCommandText);
         if (myDataReader.HasRows) {      
           while (myDataReader.Read()) {
@@ -219,15 +219,16 @@ namespace AlmeNia {
             dr[3] = myDataReader.GetString(3);
             // If the stored date is not an int, the row shows the current date and time so it can
             // still be listed.
+            // Column 7 keeps the raw timestamp next to the converted date in column 4, and stays
+            // empty when the date is not an int.
             try {
               dr[4] = timeStampToDateTime(myDataReader.GetInt32(4));
+              dr[7] = myDataReader.GetInt32(4);
             } catch (InvalidCastException) {
               dr[4] = DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString();
             }
             dr[5] = myDataReader.GetInt32(5);
             dr[6] = desc;
-            // Column 7 keeps the raw timestamp next to the converted date in column 4.
-            dr[7] = myDataReader.GetInt32(4);
             t.Rows.Add(dr);
           }
         }
@@ -278,10 +279,11 @@ namespace AlmeNia {
     public void updateProcessXAllMacro(int refNotLinked, int macroSelected, DataTable tbl) {
       String myCommandText = null;
       foreach(DataRow dr in tbl.Rows) {
-        // This table layout keeps the step template key in column 8. The layout read by
-        // updateProcessXSelectedMacro keeps it in column 9, so the two tables cannot be swapped.
+        // This table layout keeps the step key in column 8, and the step template key is looked up
+        // from it. The layout read by updateProcessXSelectedMacro keeps it in column 9, so the two
+        // tables cannot be swapped.
         int processId = (int) dr[0]; //MultitubControl.DT_COLUMN_PROCESSID
-        int stepTemplateKey = (int) dr[8]; //MultitubControl.DT_COLUMN_TEMPLATESTEPKEY
+        int stepTemplateKey = (int) selection("t_Steps", "TemplateStepId", "StepId", (int) dr[8], null); //MultitubControl.DT_COLUMN_STEP_KEY
         //Process 
         try {
           // A process moves to the noLinked template only while it still points to macroSelected,
@@ -403,9 +405,9 @@ namespace AlmeNia {
       String myCommandText = null;
       foreach(DataRow dr in tbl.Rows) {
         int processId = (int) dr[0]; //MultitubControl.DT_COLUMN_PROCESSID
-        // Column 9 holds the step template key here, and column 2 holds the enabled flag that is
-        // written to isTemplate.
-        int stepTemplateKey = (int) dr[9]; //MultitubControl.DT_COLUMN_TEMPLATESTEPKEY
+        // Column 9 holds the step key here, from which the step template key is looked up, and
+        // column 2 holds the enabled flag that is written to isTemplate.
+        int stepTemplateKey = (int) selection("t_Steps", "TemplateStepId", "StepId", (int) dr[9], null); //MultitubControl.DT_COLUMN_STEP_KEY
         bool enabled = (bool) dr[2];
         //Process 
         try {
@@ -869,6 +871,8 @@ namespace AlmeNia {
         }          
       }catch (Exception exc) {
         MessageBox.Show(exc.Message, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
+      }finally{
+        closeDDBB_NQ();
       }return stepTemplateKey;
     }
 
@@ -898,6 +902,8 @@ namespace AlmeNia {
         }          
       }catch (Exception exc) {
         MessageBox.Show(exc.Message, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
+      }finally{
+        closeDDBB_NQ();
       }return stepKey;
     }
     /// <summary>

@@ -19,7 +19,7 @@ namespace AlmeNia.Tests
 
                 users.txtLLnnnn.Text = "bob";
                 users.txtName.Text = "pw";
-                users.cmbUserK.SelectedIndex = 1;
+                users.cmbUserK.SelectedIndex = 0;
                 App.Click(users, "btnAdd");
                 Assert.Equal(2, grid.Rows.Count);
 
@@ -29,7 +29,12 @@ namespace AlmeNia.Tests
                 users.txtName.Text = "pw2";
                 App.Click(users, "btnUpdate");
                 Assert.Equal("pw2", Db.Scalar("SELECT PassW FROM t_User WHERE UserName='bob'"));
-                Assert.Equal(new[] { Properties.Resources.QuestionUserBeRegister + "(bob)", Properties.Resources.QuestionUserBeModified + "(bob)" }, dialogs.Seen);
+                App.ClickRow(grid, 1);
+                users.cmbUserK.SelectedIndex = 1;
+                App.Click(users, "btnUpdate");
+                Assert.Equal(false, Db.Scalar("SELECT IsAdm FROM t_User WHERE UserName='bob'"));
+                Assert.Equal(new[] { Properties.Resources.QuestionUserBeRegister + "(bob)", Properties.Resources.QuestionUserBeModified + "(bob)",
+                    Properties.Resources.QuestionUserBeModified + "(bob)" }, dialogs.Seen);
 
                 parent.getStripMenuItem.PerformClick();
                 parent.getStripMenuItem.PerformClick();
@@ -74,7 +79,9 @@ namespace AlmeNia.Tests
                 users.txtLLnnnn.Text = "admin";
                 users.txtName.Text = "admin";
                 App.Click(users, "btnAdd");
-                Assert.Equal(new[] { Properties.Resources.MandatoryFiels, Properties.Resources.WarrnningUserExits }, dialogs.Seen);
+                users.txtName.Text = "other";
+                App.Click(users, "btnAdd");
+                Assert.Equal(new[] { Properties.Resources.MandatoryFiels, Properties.Resources.WarrnningUserExits, Properties.Resources.WarrnningUserExits }, dialogs.Seen);
                 Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM t_User"));
             }
             App.Close(parent);

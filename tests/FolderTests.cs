@@ -75,7 +75,7 @@ namespace AlmeNia.Tests
         public void A_folder_without_name_with_a_name_in_use_or_holding_processes_is_refused()
         {
             ParentForm parent = App.Start(Db.TwoProcesses);
-            Db.Execute("UPDATE t_Process SET TemplateId = 3 WHERE Lot = 'P1'");
+            Db.Execute("UPDATE t_Process SET TemplateId = 3 WHERE Lot = 'P1'; UPDATE t_ProcessTemplate SET LastDateMod = NULL WHERE ProductName = 'Processes Trash'");
             using (Dialogs dialogs = new Dialogs())
             {
                 frmMultitubProcessMacro form = OpenFolders(parent);
@@ -95,7 +95,8 @@ namespace AlmeNia.Tests
         [Fact]
         public void Processes_move_into_a_folder_get_a_reference_and_are_plotted_printed_and_exported()
         {
-            ParentForm parent = App.Start(Db.TwoProcesses);
+            // An earlier step template, so that step and step template keys differ.
+            ParentForm parent = App.Start(() => { Db.Execute("INSERT INTO t_StepTemplate (TemplateId, CoupleId) VALUES (1, 1)"); Db.TwoProcesses(); });
             string export = Path.Combine(Db.Folder, "folder-export.xls");
             File.Delete(export);
             using (Dialogs dialogs = new Dialogs())
@@ -127,6 +128,7 @@ namespace AlmeNia.Tests
                 App.Click(form, "btnSave");
                 Assert.Equal(3L, Db.Scalar("SELECT TemplateId FROM t_Process WHERE Lot = 'P1'"));
                 Assert.Equal(1L, Db.Scalar("SELECT TemplateId FROM t_Process WHERE Lot = 'P2'"));
+                Assert.Equal("1,3,1", Db.Scalar("SELECT group_concat(TemplateId) FROM t_StepTemplate"));
                 Assert.Equal(true, Db.Scalar("SELECT isTemplate FROM t_Steps, t_Process WHERE t_Steps.ProcessId = t_Process.ProcessId AND Lot = 'P1'"));
                 Assert.Equal(new[] { "[Update Macro-Process association]: [Action]=Remove [Old Macro]=F1 [New Macro]=notLinked [Process]=P2\n",
                     "[Update Macro-Process association]: [Action]=Add [Old Macro]=notLinked [New Macro]=F1 [Process]=P1\n",

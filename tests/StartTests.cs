@@ -43,6 +43,10 @@ namespace AlmeNia.Tests
             File.Delete(Db.Path);
             Assert.False(new ddbbGestor().tryAConnection());
             Assert.False(File.Exists(Db.Path));
+            int userRef = 0;
+            bool isAdm = false;
+            using (new Dialogs())
+                Assert.False(new ddbbGestor().verifyLogin("admin", "admin", ref userRef, ref isAdm));
         }
 
         [Fact]
