@@ -39,15 +39,15 @@ namespace AlmeNia
         private bool isYAxeAdjust;
         private int timeConversionFactor;
         private HighResTimer hrtimer;
-        private bool isProcessEnd;
+        private volatile bool isProcessEnd;
         private Button btnSender;
         private System.Windows.Forms.Timer refreshPlotTimer;
 
         public OnlineProcessGui()
         {
-            // Worker thread code in this panel writes to the chart and other controls directly,
-            // and this line turns off the WinForms check that would otherwise throw for
-            // cross-thread control access.
+            // This line turns off the WinForms check that would otherwise throw for cross-thread
+            // control access. The sampling thread hands its chart updates to the UI thread
+            // (doSomething).
             Control.CheckForIllegalCrossThreadCalls = false;
 
             this.buttonsFrame = new TableLayoutPanel();
@@ -357,11 +357,18 @@ namespace AlmeNia
 
         /// <summary>
         /// The button that was stored in btnSender before CancelAsync picks the outcome: Force End
-        /// completes and fits, Abort Step discards. Any other name does nothing.
+        /// completes and fits, Abort Step discards. Any other name does nothing. A sampling error
+        /// ends the loop with no button pressed: it is shown, and the samples taken so far are
+        /// fitted and offered for saving as at Force End.
         /// </summary>
         private void getDataTimerBackWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (btnSender.Name == "btnForceEnd")
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                processCompleted();
+            }
+            else if (btnSender.Name == "btnForceEnd")
             {  // normal endning
                 processCompleted();
             }
@@ -629,6 +636,7 @@ namespace AlmeNia
         private void completeInfoPopup()
         {
             bool warreg = false;
+            if (parent.frmInfo != null) parent.frmInfo.Dispose();
             parent.frmInfo = new frmInfo();
             // A NaN regression counts as 0, so it gets the red highlight and the low-regression
             // warning below 0.99.
@@ -768,12 +776,13 @@ namespace AlmeNia
         }
 
         /// <summary>
-        /// The flag is set on entry, so this body runs once per process, on the first sample. The
-        /// top of the axis becomes the current value plus 10 %, truncated. Example: 800 gives 880.
+        /// The flag is set once 500 ms have passed, so this body acts once per process, on the first
+        /// sample after that. The top of the axis becomes the current value plus 10 %, truncated.
+        /// Example: 800 gives 880.
         /// </summary>
         private void adjustYAxe(uint currentValue)
         {
-            isYAxeAdjust = true;
+            isYAxeAdjust = this.processTime >= 500;
             if (this.processTime >= 500 && TIMEINCREMENT <= 3000)
             {
                 this.maxValue = currentValue;
@@ -820,17 +829,22 @@ namespace AlmeNia
                 currentValue = info.basalSensorValue;
             }
 
-            adjustXAxe();
-
-            if (!isYAxeAdjust)
+            // The chart belongs to the UI thread, so the sample is stored and plotted there while
+            // this sampling thread waits.
+            this.parent.Invoke((MethodInvoker)delegate
             {
-                adjustYAxe(currentValue);
-            }
+                adjustXAxe();
 
-            // The sample is stored before plotting, because addDataToPlot's every-third decision
-            // uses this count.
-            this.parent.getParameters.getSetUserProcessesList[this.myListIndex].getSetProcessData.Add(new PointF((float)(this.processTime * MSTOSEC), currentValue));
-            addDataToPlot(currentValue);
+                if (!isYAxeAdjust)
+                {
+                    adjustYAxe(currentValue);
+                }
+
+                // The sample is stored before plotting, because addDataToPlot's every-third
+                // decision uses this count.
+                this.parent.getParameters.getSetUserProcessesList[this.myListIndex].getSetProcessData.Add(new PointF((float)(this.processTime * MSTOSEC), currentValue));
+                addDataToPlot(currentValue);
+            });
         }
         #endregion
 

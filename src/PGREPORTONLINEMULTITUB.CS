@@ -69,15 +69,22 @@ namespace AlmeNia
                 }
                 htmFullPath = startupPath + "\\" + M_REPORT_HTML_OUT;
                 htmlWriter = new XmlTextWriter(htmFullPath, Encoding.UTF8);
-                transform.Transform(xmlDoc, (XsltArgumentList)null, htmlWriter, (XmlResolver)null);
-                htmlWriter.Close();
+                try
+                {
+                    transform.Transform(xmlDoc, (XsltArgumentList)null, htmlWriter, (XmlResolver)null);
+                }
+                finally
+                {
+                    htmlWriter.Close();
+                }
             }
             catch (XsltCompileException)
             {
             }
             catch (Exception ex)
             {
-                Console.WriteLine("XLS exception " + ex.Message);
+                htmFullPath = "";
+                MessageBox.Show("XLS exception " + ex.Message, AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 

@@ -277,14 +277,14 @@ namespace AlmeNia
             Thread.Sleep(10);
             this.IsDeviceAttached = device.GetIsAttached();
 
-            // Only the value 55 fills readValues and activeSensorList; any other value only
-            // refreshes IsDeviceAttached and leaves the previous readings in place.
+            // The value 55 fills readValues with the sensors' readings; any other value asks for
+            // the device model, which then fills readValues.
             if (dataRequired == 55)
             {
                 readValues = device.GetValue();
                 activeSensorList = device.getActiveSensorList();
             }
-            else if (dataRequired == 55)
+            else
             {
                 readValues = device.GetModel();
                 activeSensorList = device.getActiveSensorList();

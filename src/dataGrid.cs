@@ -189,8 +189,9 @@ namespace AlmeNia
         /// </summary>
         public virtual void setDataGrid(string kind, DataGridView gridtofill) {
             grid = gridtofill;
-            // This handler is added on every call without first being removed, so each call to
-            // setDataGrid on the same grid adds one more subscription.
+            // The handler is removed before it is added, so repeated calls to setDataGrid on the
+            // same grid keep one subscription.
+            grid.ClientSizeChanged -= new EventHandler(GridGenData_ClientSizeChanged);
             grid.ClientSizeChanged += new EventHandler(GridGenData_ClientSizeChanged);
             switch (kind) {
                 case "process run":
@@ -728,9 +729,9 @@ namespace AlmeNia
             dcbc.Width = (int)(grid.Width * 0.29);
             dcbc.FlatStyle = FlatStyle.Flat;
 
-            // Only a selected ref of exactly 1 leaves the column editable at creation;
-            // fillCurvesParameters later unlocks each cell when no template is selected.
-            if (refSelected == 1) {
+            // Only a new template (no ref selected) leaves the column editable at creation;
+            // fillCurvesParameters also unlocks each of its cells.
+            if (refSelected == -1) {
                 dcbc.ReadOnly = false;
             } else {
                 dcbc.ReadOnly = true;
@@ -1121,7 +1122,8 @@ namespace AlmeNia
                 case "processes param run":
                     break;
                 case "curves params":
-                    basicStyleCurvesParameters();
+                    // The grid is unbound when no couples exist or its fill failed.
+                    if (grid.DataSource != null) basicStyleCurvesParameters();
                     break;
                 case "couples administration":
                     break;
@@ -1374,6 +1376,7 @@ namespace AlmeNia
                 gridCombo.SelectedValue = cc;
                 gridCombo.SelectedIndexChanged += new EventHandler(gridCombo_SelectedIndexChanged);
             } catch (NullReferenceException) {
+                gridCombo.SelectedIndexChanged += new EventHandler(gridCombo_SelectedIndexChanged);
             }
         }
        
@@ -1432,8 +1435,8 @@ namespace AlmeNia
                                     DataGridViewCheckBoxCell celli = new DataGridViewCheckBoxCell();
                                     celli = (DataGridViewCheckBoxCell)item.Cells[e.ColumnIndex];
 
-                                    // A null value in another row throws here.
-                                    if (bool.Parse(celli.Value.ToString())) {
+                                    // A new unbound checkbox in another row is still null.
+                                    if (celli.Value != null && bool.Parse(celli.Value.ToString())) {
                                         celli.Value = false;
                                     }
                                 }

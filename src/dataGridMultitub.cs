@@ -120,6 +120,7 @@ namespace AlmeNia
         {
             // Every filler below writes to this grid, so it has to be assigned before the switch.
             grid = gridtofill;
+            grid.ClientSizeChanged -= new EventHandler(GridGenData_ClientSizeChanged);
             grid.ClientSizeChanged += new EventHandler(GridGenData_ClientSizeChanged);
 
             switch (kind)

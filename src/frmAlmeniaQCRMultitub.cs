@@ -37,9 +37,9 @@ namespace AlmeNia
         {
             bool result = true;
 
-            // Both fields are required. Length is checked before trimming, so an entry of only
-            // spaces passes.
-            if (txtLLnnnn.Text.Length == 0 || txtName.Text.Length == 0) {
+            // Both fields are required. Length is checked after trimming, so an entry of only
+            // spaces is refused.
+            if (txtLLnnnn.Text.Trim().Length == 0 || txtName.Text.Trim().Length == 0) {
                 result = false;
                 MessageBox.Show(Properties.Resources.MandatoryFiels,AlmeNia.Properties.Resources.AlmeNia,
                       MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

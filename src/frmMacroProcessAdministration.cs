@@ -274,8 +274,9 @@ namespace AlmeNia
                 {
                     MessageBox.Show(Properties.Resources.MMAllProcessFittingWrong, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     // viewRawData clears graphDataNormalize before it replots, so the nested
-                    // refreshPlot does not come back into this branch.
+                    // refreshPlot does not come back into this branch; it has drawn the series.
                     viewRawData();                                                    /** ...Raw Data view forced*/
+                    return;
 
                 }
                 
@@ -982,8 +983,8 @@ namespace AlmeNia
                 }
                 // Switching folders always returns the plot to raw data, and reloads both grids,
                 // dropping unsaved grid edits.
-                btnNormalize.BackColor = System.Drawing.SystemColors.Control;
-                btnRawData.BackColor = System.Drawing.Color.GreenYellow;
+                dataVisualizer.btnNormalize.BackColor = System.Drawing.SystemColors.Control;
+                dataVisualizer.btnRawData.BackColor = System.Drawing.Color.GreenYellow;
                 graphDataNormalize = false;
                 macroSelectedListBox = (int)mydt.Rows[itemIndex].ItemArray[0];               /** non linked does not have refMacroProcess = 0*/
                 refreshProcessXMacro();
@@ -1221,7 +1222,7 @@ namespace AlmeNia
                     texto = "";
                     if (macroReferencesControl[1] != "" && macroReferencesControl[0] != macroReferencesControl[1])
                     {
-                        texto = "[Macro Process Reference]: [Old Reference]=" + (macroReferencesControl[0] == "" ? "no reference assigned" : macroReferencesControl[0]);
+                        texto = "[Macro Process Reference]: [Old Reference]=" + (string.IsNullOrEmpty(macroReferencesControl[0]) ? "no reference assigned" : macroReferencesControl[0]);
                         texto += " [New Reference]=" + macroReferencesControl[1];
                         parent.getDataBase.addAudit(texto, parent.getParameters.getSetUserRef);
                         // After logging, the new reference becomes the saved one. For example,

@@ -203,7 +203,7 @@ namespace AlmeNia
         private bool verifyFielsCRUMacro()
         {
             bool process = true;
-            if ((txtBoxMacroName.Text.Length > 0)&& (txtBoxMacroName.Text!="")){
+            if ((txtBoxMacroName.Text.Trim().Length > 0)&& (txtBoxMacroName.Text!="")){
                 if (txtBoxMacroName.Text.Trim() != oldMacroCRUValues[0])
                 {
                     int count = parent.getDataBase.countRows(" ProductName ", " t_ProcessTemplate WHERE" +
@@ -223,7 +223,7 @@ namespace AlmeNia
                 
             }
 
-            else if ((txtBoxMacroName.Text.Length == 0)||(txtBoxMacroName.Text=="")){
+            else if ((txtBoxMacroName.Text.Trim().Length == 0)||(txtBoxMacroName.Text=="")){
                 MessageBox.Show(Properties.Resources.MMMacroFormMandField, Properties.Resources.AlmeNia,
 								MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 process = false;

@@ -78,7 +78,7 @@ namespace AlmeNia {
                 
                 myDataSet = createDataSet();
                 // If no matching window is open the data set has no tables, so this throws and the
-                // general catch below writes the message to the console without producing a page.
+                // general catch below shows the message and leaves no page path.
                 DataTable dataTable = myDataSet.Tables[0];
                 XmlDataDocument dataDocument = new XmlDataDocument(myDataSet);
 
@@ -105,9 +105,14 @@ namespace AlmeNia {
                 //open the output file for writing
                 writer = new XmlTextWriter(htmFullPath, Encoding.UTF8);
 
-                transformer.Transform((IXPathNavigable) dataDocument, null, (System.Xml.XmlWriter) writer, null);
-
-                writer.Close ();
+                try
+                {
+                    transformer.Transform((IXPathNavigable) dataDocument, null, (System.Xml.XmlWriter) writer, null);
+                }
+                finally
+                {
+                    writer.Close ();
+                }
 
 			}//end try
 			
@@ -118,7 +123,8 @@ namespace AlmeNia {
 
 			catch (Exception e)
 			{
-				System.Console.WriteLine (e.Message);
+				htmFullPath = "";
+				MessageBox.Show (e.Message, AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}//end catch
 			
 		}//end createHTMLDocument

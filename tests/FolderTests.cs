@@ -16,6 +16,13 @@ namespace AlmeNia.Tests
             return App.WaitFor<frmMultitubProcessMacro>(parent);
         }
 
+        static frmMacroProcessAdministration OpenManageFolders(ParentForm parent)
+        {
+            App.Login(parent, "admin", "admin");
+            App.Menu(parent, "Administration", "Add/Manage Folders", "Manage Folders/Files");
+            return App.WaitFor<frmMacroProcessAdministration>(parent);
+        }
+
         static string[] Folders(frmMultitubProcessMacro form)
         {
             return App.Find<DataGridView>(form, "dgvMacroList").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToArray();
@@ -101,9 +108,7 @@ namespace AlmeNia.Tests
             File.Delete(export);
             using (Dialogs dialogs = new Dialogs())
             {
-                App.Login(parent, "admin", "admin");
-                App.Menu(parent, "Administration", "Add/Manage Folders", "Manage Folders/Files");
-                frmMacroProcessAdministration form = App.WaitFor<frmMacroProcessAdministration>(parent);
+                frmMacroProcessAdministration form = OpenManageFolders(parent);
                 CheckedListBox folders = App.Find<CheckedListBox>(form, "listBoxProcesses");
                 DataGridView inFolder = App.Find<DataGridView>(form, "dgvProcessMacroAss");
                 DataGridView unlinked = App.Find<DataGridView>(form, "dgvAllProcess");
@@ -132,7 +137,7 @@ namespace AlmeNia.Tests
                 Assert.Equal(true, Db.Scalar("SELECT isTemplate FROM t_Steps, t_Process WHERE t_Steps.ProcessId = t_Process.ProcessId AND Lot = 'P1'"));
                 Assert.Equal(new[] { "[Update Macro-Process association]: [Action]=Remove [Old Macro]=F1 [New Macro]=notLinked [Process]=P2\n",
                     "[Update Macro-Process association]: [Action]=Add [Old Macro]=notLinked [New Macro]=F1 [Process]=P1\n",
-                    "[Macro Process Reference]: [Old Reference]= [New Reference]=P1" }, Lines("SELECT Message FROM t_Logs ORDER BY LogId"));
+                    "[Macro Process Reference]: [Old Reference]=no reference assigned [New Reference]=P1" }, Lines("SELECT Message FROM t_Logs ORDER BY LogId"));
 
                 App.Click(form.dataVisualizer, "btnNormalize");
                 Assert.Equal(Properties.Resources.labelYaxis_s, chart.Axes.Left.Title.Caption);
@@ -161,6 +166,29 @@ namespace AlmeNia.Tests
         }
 
         [Fact]
+        public void A_folder_export_puts_each_percentage_beside_its_smoothed_value_and_leaves_out_a_process_without_readings()
+        {
+            // P1 is smoothed over 5 readings (half-width 2); P2's readings were never stored.
+            ParentForm parent = App.Start(() => { Db.TwoProcesses(); Db.Execute("UPDATE t_Steps SET runningDataNumber = 2 WHERE StepId = 1; DELETE FROM t_Value WHERE StepId = 2"); });
+            string export = Path.Combine(Db.Folder, "folder-export.xls");
+            File.Delete(export);
+            using (Dialogs dialogs = new Dialogs())
+            {
+                frmMacroProcessAdministration form = OpenManageFolders(parent);
+                dialogs.SaveAs = export;
+                App.Click(form.dataVisualizer, "btnOnLine");
+                string[] lines = File.ReadAllLines(export);
+                Assert.Equal("Name: \tP1\t \t \t", lines[1]);
+                string[] row = lines[20].Split('\t');
+                Assert.Equal(lines[11].Split('\t').Length, row.Length);
+                double v0 = double.Parse(lines[6].Split('\t')[1]), vmax = double.Parse(lines[7].Split('\t')[1]);
+                Assert.Equal((double.Parse(row[2]) - v0) / (vmax - v0) * 100, double.Parse(row[3]), 2);
+                Assert.Empty(dialogs.Seen);
+            }
+            App.Close(parent);
+        }
+
+        [Fact]
         public void The_curve_window_refits_saves_prints_and_exports_one_curve()
         {
             ParentForm parent = App.Start(Db.TwoProcesses);
@@ -170,9 +198,7 @@ namespace AlmeNia.Tests
             using (Dialogs dialogs = new Dialogs())
             {
                 string date = parent.getDataBase.timeStampToDateTime((long)Db.Scalar("SELECT ProcessStart FROM t_Process WHERE Lot = 'P1'"));
-                App.Login(parent, "admin", "admin");
-                App.Menu(parent, "Administration", "Add/Manage Folders", "Manage Folders/Files");
-                frmMacroProcessAdministration folders = App.WaitFor<frmMacroProcessAdministration>(parent);
+                frmMacroProcessAdministration folders = OpenManageFolders(parent);
                 App.CellClick(App.Find<DataGridView>(folders, "dgvProcessMacroAss"), 7, 0);
                 frmSelectCurve form = App.WaitFor<frmSelectCurve>(parent);
                 Assert.Equal(1, form.refStep);

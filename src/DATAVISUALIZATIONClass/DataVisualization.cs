@@ -523,7 +523,7 @@ namespace DATAVISUALIZATIONClass
             int i = 0;
             double percentage = 0;
             bool checkP = false;
-            if (parent.Name == "frmMultitubProcesses")
+            if (parent.Name == "frmMultitubProcesses" || parent.Name == "frmMacroProcessAdministration")
             {
                 List<MultiTubProcess> listOfOnlyProcessModified = new List<MultiTubProcess>();
                 foreach (MultiTubProcess tp in this.parentOfMyParent.getParameters.getSetUserProcessesList)
@@ -594,11 +594,11 @@ namespace DATAVISUALIZATIONClass
                                 i < (process.getSetProcessSmoothedData.Count) &&
                                 i > (process.getSetRunningAverage - 1))
                             {
-                                // Percentage places the smoothed value between V0 and Vmax: with
-                                // V0 = 2, Vmax = 10 and Y = 6 it gives (6 - 2) / (10 - 2) * 100 =
-                                // 50. When checkP is false the column shows 0 rather than a
-                                // computed value.
-                                percentage = checkP == true ? (process.getSetProcessSmoothedData[i].Y - process.getSetV0) / (process.getSetVmax - process.getSetV0) * 100 : 0;
+                                // Percentage places the smoothed value shown beside it between V0
+                                // and Vmax: with V0 = 2, Vmax = 10 and Y = 6 it gives (6 - 2) /
+                                // (10 - 2) * 100 = 50. When checkP is false the column shows 0
+                                // rather than a computed value.
+                                percentage = checkP == true ? (process.getSetProcessSmoothedData[i - process.getSetRunningAverage].Y - process.getSetV0) / (process.getSetVmax - process.getSetV0) * 100 : 0;
                                 information += percentage + "\t";
                             }
                             else
@@ -714,7 +714,7 @@ namespace DATAVISUALIZATIONClass
                                 i < (process.getSetProcessSmoothedData.Count) &&
                                 i > (process.getSetRunningAverage - 1))
                             {
-                                percentage = checkP == true ? (process.getSetProcessSmoothedData[i].Y - process.getSetV0) / (process.getSetVmax - process.getSetV0) * 100 : 0;
+                                percentage = checkP == true ? (process.getSetProcessSmoothedData[i - process.getSetRunningAverage].Y - process.getSetV0) / (process.getSetVmax - process.getSetV0) * 100 : 0;
                                 information += percentage + "\t";
                             }
                             else
