@@ -50,13 +50,13 @@ namespace AlmeNia
         /// </summary>
         internal void calculeFactorTimeToDataNumber()
         {
-            // Integer division: resolution above 1000 gives 0, and resolution 0 throws. Example:
-            // resolution 100 gives 10 samples per time unit.
-            timeToDataNumber = 1000 / resolution;
+            // Samples per second. Example: resolution 100 gives 10 samples per time unit, and 300
+            // gives 3.33.
+            timeToDataNumber = 1000f / resolution;
             if (resolution>=10000)
             {
-                // At 10000 or more the factor is scaled by 60. Given the integer division above,
-                // the factor is already 0 there.
+                // At 10000 or more the time unit is the minute, so the factor is scaled by 60.
+                // Example: resolution 10000 gives 6.
                 timeToDataNumber *= 60;
             }
         }
@@ -130,6 +130,7 @@ namespace AlmeNia
                         chart.Series[serie].Add(listPoints[i]);
                         lastSigmoidValues.Add(listPoints[i]);
                     }
+                    return;
                 }
                 else
                 {
@@ -142,8 +143,7 @@ namespace AlmeNia
             }
 
             // The curve is 1/(1+(x/T50)^P). The normalised form runs from 100 down toward 0;
-            // otherwise it starts at V0+diff. This loop also runs after the raw points are plotted
-            // in the NaN branch, so both series get points.
+            // otherwise it starts at V0+diff. The NaN branch above plots the raw points instead.
             for (int i = excluded; i < cant - excluded; i++)
             {
                 double sig = 0;
@@ -240,7 +240,7 @@ namespace AlmeNia
             // The end level is placed as far below the value at the half-time as the start level
             // is above it, since a symmetric curve is halfway at t50. Example: m=100, y=60 gives
             // v2=20 and a result of 80.
-            vsup = m - 2 * (m - listPoints[pos - mm].Y);
+            vsup = m - 2 * (m - listPoints[Math.Min(pos - mm, listPoints.Count - 1)].Y);
             v2 = (float)vsup;
 
             result = m - vsup;
@@ -307,7 +307,7 @@ namespace AlmeNia
                 sup = (int)(t50wait * timeToDataNumber) + mm;
             }
             // sup is capped at Count-1 so that the walk below ends inside the data.
-            if (sup > xValues.Count)
+            if (sup >= xValues.Count)
             {
                 sup = xValues.Count - 1;
             }
@@ -365,9 +365,8 @@ namespace AlmeNia
             {
                 vm += (float)yValues[i];
             }
-            // The window holds at most 2·mm samples, but the divisor is 2·mm+1, so vm comes out
-            // slightly below the window mean.
-            vm = vm / (2 * mm + 1);
+            // vm is the mean of the window around the half-time sample.
+            vm = vm / (supMedia - inf);
 
             // Same symmetry rule as in calculeDiff: the end level mirrors v1 about the half-time
             // value.
@@ -423,7 +422,7 @@ namespace AlmeNia
                 pwait = 2;
             }
 
-            if (sup > xValues.Count)
+            if (sup >= xValues.Count)
             {
                 sup = xValues.Count - 1;
             }
@@ -477,7 +476,7 @@ namespace AlmeNia
             {
                 vm += (float)yValues[i];
             }
-            vm = vm / (2 * mm + 1);
+            vm = vm / (supMedia - inf);
            
             v2 = v1 - 2 * (v1 - vm);
             v2aux = v2;
@@ -806,9 +805,8 @@ namespace AlmeNia
                 sum1 += Math.Pow(yValues[i] - lastSigmoidValues[i].Y, 2);
             }
 
-            // Each trial overwrites v1, v2, t50obs and pobs; after the fourth trial they hold row
-            // 3 (only pobs nudged), and the later step starts from those values, not from the ones
-            // on entry.
+            // Each trial overwrites v1, v2, t50obs and pobs; the line search below starts again from
+            // the values on entry.
             v1 = (float)valued[0, 0];
             v2 = (float)valued[0, 1];
             t50obs = (float)valued[0, 2];
@@ -897,13 +895,36 @@ namespace AlmeNia
 
             double s1 = sum1;
             double s2 = 0;
+            double s3 = 0;
 
+            // The line search takes one and then two steps from the values on entry along the
+            // downhill direction, and then goes back to them.
+            v1 = (float)(valued[1, 0] + dv * resultd[0]);
+            v2 = (float)(valued[0, 1] + dv * resultd[1]);
+            t50obs = (float)(valued[0, 2] + dt * resultd[2]);
+            pobs = (float)(valued[0, 3] + dp * resultd[3]);
             fitCurve();
 
             for (int i = 0; i < tlim; i++)
             {
                 s2 += Math.Pow(yValues[i] - lastSigmoidValues[i].Y, 2);
             }
+
+            v1 = (float)(valued[1, 0] + 2 * dv * resultd[0]);
+            v2 = (float)(valued[0, 1] + 2 * dv * resultd[1]);
+            t50obs = (float)(valued[0, 2] + 2 * dt * resultd[2]);
+            pobs = (float)(valued[0, 3] + 2 * dp * resultd[3]);
+            fitCurve();
+
+            for (int i = 0; i < tlim; i++)
+            {
+                s3 += Math.Pow(yValues[i] - lastSigmoidValues[i].Y, 2);
+            }
+
+            v1 = (float)valued[1, 0];
+            v2 = (float)valued[0, 1];
+            t50obs = (float)valued[0, 2];
+            pobs = (float)valued[0, 3];
 
             // Fixed matrix of a parabola through abscissas 0, 1 and 2 (rows x², x, 1). Its
             // determinant is -2, so this branch never returns 0 for these constants.
@@ -916,16 +937,16 @@ namespace AlmeNia
                 if (det != 0)
                 {
                     // By Cramer's rule dcalc is the quadratic coefficient of the parabola through
-                    // (0, s1), (1, s2), (2, sum3), i.e. (s1 - 2·s2 + sum3)/2. Example: s1=10,
-                    // s2=6, sum3=4 gives dcalc=1.
+                    // (0, s1), (1, s2), (2, s3), i.e. (s1 - 2·s2 + s3)/2. Example: s1=10, s2=6,
+                    // s3=4 gives dcalc=1.
                     dcalc = calculeMatrixDeterminant(new double[,] {{s1,0,1},
 				                                     {s2,1,1},
-				                                    {sum3,2,1}}) / det;
-                    // xp is the linear coefficient of the same parabola, (4·s2 - 3·s1 - sum3)/2;
+				                                    {s3,2,1}}) / det;
+                    // xp is the linear coefficient of the same parabola, (4·s2 - 3·s1 - s3)/2;
                     // with the numbers above xp=-5.
                     xp = calculeMatrixDeterminant(new double[,] {{0,s1,1},
 				                                     {1,s2,1},
-				                                    {4,sum3,1}}) / det;
+				                                    {4,s3,1}}) / det;
                 }
 
                 else
@@ -1034,9 +1055,9 @@ namespace AlmeNia
         {
 
             // Time at which the curve has covered 99% of its drop: solving 1/(1+(t/T50)^P)=0.01
-            // gives t=T50·99^(1/P). This code uses 100^(1/P), which is slightly larger. Example:
-            // T50=10, P=2 gives 100. The result is truncated to an int.
-            t99 = (int)(t50obs * Math.Pow(100.00, (double)(1 / pobs)));
+            // gives t=T50·99^(1/P). Example: T50=10, P=2 gives 99.5. The result is truncated to an
+            // int.
+            t99 = (int)(t50obs * Math.Pow(99.00, (double)(1 / pobs)));
         }
 
         /// <summary>

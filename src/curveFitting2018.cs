@@ -15,9 +15,8 @@ namespace AlmeNia
     internal class curveFitting2018 : curveFitting
     {
         /// <summary>
-        /// Holds the value returned by the latest leastSquare call, which is the quadratic
-        /// coefficient of its line-search parabola. getLeastSquareLastResult rounds it to 2
-        /// decimals.
+        /// Holds the value returned by the latest leastSquare call, which is the residual sum of
+        /// squares after its step. getLeastSquareLastResult rounds it to 2 decimals.
         /// </summary>
         private double a;
         private const int ITERATIONS = 500;
@@ -166,7 +165,8 @@ namespace AlmeNia
                 }
             }
 
-            if (tlim < index)
+            // Without a Tf point the whole series is the experiment.
+            if (tlim == 0)
                 tlim = index;
             p0 = pobs;
             // A steepness outside [0, 13] is replaced by 2.
@@ -386,9 +386,8 @@ namespace AlmeNia
             fitCurve();
             for (int i = 0; i < index; i++)
                 a += Math.Pow((yValues[i] - lastSigmoidValues[i].Y), 2);
-            // Returns the parabola's curvature A. The residual sum summed into 'a' just above is
-            // not returned.
-            return temp2;
+            // Returns the residual sum of squares after the step.
+            return a;
         }
 
         /// <summary>
