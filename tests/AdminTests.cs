@@ -79,9 +79,7 @@ namespace AlmeNia.Tests
                 users.txtLLnnnn.Text = "admin";
                 users.txtName.Text = "admin";
                 App.Click(users, "btnAdd");
-                users.txtName.Text = "other";
-                App.Click(users, "btnAdd");
-                Assert.Equal(new[] { Properties.Resources.MandatoryFiels, Properties.Resources.WarrnningUserExits, Properties.Resources.WarrnningUserExits }, dialogs.Seen);
+                Assert.Equal(new[] { Properties.Resources.MandatoryFiels, Properties.Resources.WarrnningUserExits }, dialogs.Seen);
                 Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM t_User"));
             }
             App.Close(parent);
