@@ -183,6 +183,9 @@ namespace AlmeNia.Tests
         /// <summary>prepare adds the test's own rows to the upgraded database before the start.</summary>
         internal static ParentForm Start(Action prepare = null)
         {
+            // Each start leaves its device worker on a pool thread for the rest of the run; more
+            // pool threads keep the fits' parallel work from waiting for one.
+            System.Threading.ThreadPool.SetMinThreads(64, 64);
             Db.Upgraded();
             if (prepare != null)
                 prepare();
