@@ -22,7 +22,7 @@ namespace AlmeNia
         protected OleDbDataReader myDataReader;
         protected OleDbTransaction myTrans;
         protected string dataBase;
-        protected OleDbDataAdapter OleDbDataAdapter;
+        protected OleDbDataAdapter myDataAdapter;
         private short step;
         private int couple = -1;
 
@@ -73,8 +73,8 @@ namespace AlmeNia
 
         public void openDDBB_NQ(string noQuery)
         {
-            this.myConnection = new OleDbConnection((string)txtdbConnection);
-            this.myCommand = new OleDbCommand((string)noQuery, this.myConnection);
+            this.myConnection = new OleDbConnection(txtdbConnection);
+            this.myCommand = new OleDbCommand(noQuery, this.myConnection);
             this.myCommand.Connection.Open();
             this.myTrans = this.myConnection.BeginTransaction();
             this.myCommand.Transaction = this.myTrans;
@@ -82,8 +82,8 @@ namespace AlmeNia
         }
         public void openDDBB_NQ_W(string noQuery)
         {
-            this.myConnection = new OleDbConnection((string)txtdbConnection);
-            this.myCommand = new OleDbCommand((string)noQuery, this.myConnection);
+            this.myConnection = new OleDbConnection(txtdbConnection);
+            this.myCommand = new OleDbCommand(noQuery, this.myConnection);
             this.myCommand.Connection.Open();
         }
 
@@ -118,9 +118,7 @@ namespace AlmeNia
             DateTime dateTime = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
             // Add the timestamp (in seconds) to the Epoch(Jan 1, 1970) to get the local time
             dateTime = dateTime.AddSeconds(timestamp);
-            // display the result
-            string result = dateTime.ToShortDateString();
-            return result;
+            return dateTime.ToShortDateString();
         }
 
         internal string timeStampToDateTime(long timestamp)
@@ -128,16 +126,13 @@ namespace AlmeNia
             DateTime time = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
             // Add the timestamp (in seconds) to the Epoch(Jan 1, 1970) to get the local time
             time = time.AddSeconds(timestamp);
-            // display the result
-            string result = time.ToString("dd/MM/yy HH:mm");
-            return result;
+            return time.ToString("dd/MM/yy HH:mm");
         }
 
         internal long DateTimeToTimeStamp(DateTime ptime)
         {
             TimeSpan span = ptime - new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
-            long result = (long)span.TotalSeconds;
-            return result;
+            return (long)span.TotalSeconds;
 
         }
 
@@ -196,7 +191,7 @@ namespace AlmeNia
             DataTable table = null;
             try
             {
-                this.myConnection = new OleDbConnection((string)txtdbConnection);
+                this.myConnection = new OleDbConnection(txtdbConnection);
                 this.myCommand = new OleDbCommand("SELECT * FROM " + tableName, this.myConnection);
                 this.myCommand.Connection.Open();
 
@@ -229,7 +224,7 @@ namespace AlmeNia
             bool alterSucceffully = true;
             try
             {
-                this.myConnection = new OleDbConnection((string)txtdbConnection);
+                this.myConnection = new OleDbConnection(txtdbConnection);
                 this.myCommand = new OleDbCommand(todo, this.myConnection);
                 this.myCommand.Connection.Open();
 
@@ -289,19 +284,19 @@ namespace AlmeNia
         }
 
         #region Filling Lists
-        internal void populateList(string noQuery, string table, ref DataSet dataSet)
+        internal void populateList(string query, string table, ref DataSet dataSet)
         {
             try
             {
-                this.myConnection = new OleDbConnection((string)txtdbConnection);
+                this.myConnection = new OleDbConnection(txtdbConnection);
                 this.myConnection.Open();
-                this.myCommand = new OleDbCommand((string)noQuery, this.myConnection);
-                this.OleDbDataAdapter = new OleDbDataAdapter(this.myCommand);
-                this.OleDbDataAdapter.Fill(dataSet, table);
+                this.myCommand = new OleDbCommand(query, this.myConnection);
+                this.myDataAdapter = new OleDbDataAdapter(this.myCommand);
+                this.myDataAdapter.Fill(dataSet, table);
             }
-            catch (System.Exception ex2)
+            catch (System.Exception ex)
             {
-                MessageBox.Show(ex2.Message,AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(ex.Message, AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             finally
             {
@@ -312,17 +307,17 @@ namespace AlmeNia
 
         internal void populateLotsList(string query, ref DataTable dataTable)
         {
-            DataRow row1 = null;
+            DataRow row = null;
             try
             {
                 openDDBB_Reader(query);
                 if (myDataReader.HasRows)
                     while (myDataReader.Read())
                     {
-                        row1 = dataTable.NewRow();
-                        row1[0] = myDataReader.GetInt32(0);
-                        row1[1] = myDataReader.GetString(1) + ", " + timeStampToDate(myDataReader.GetInt32(2));
-                        dataTable.Rows.Add(row1);
+                        row = dataTable.NewRow();
+                        row[0] = myDataReader.GetInt32(0);
+                        row[1] = myDataReader.GetString(1) + ", " + timeStampToDate(myDataReader.GetInt32(2));
+                        dataTable.Rows.Add(row);
                     }
             }
             catch (System.Exception ex)
@@ -339,17 +334,17 @@ namespace AlmeNia
 
         internal void populateStepsList(string query, ref DataTable dataTable)
         {
-            DataRow row1 = null;
+            DataRow row = null;
             try
             {
                 openDDBB_Reader(query);
                 if (myDataReader.HasRows)
                     while (myDataReader.Read())
                     {
-                        row1 = dataTable.NewRow();
-                        row1[0] = myDataReader.GetInt32(0);
-                        row1[1] = "Step "+myDataReader.GetInt16(2).ToString()+": "+myDataReader.GetString(1) + ", " + myDataReader.GetString(3);
-                        dataTable.Rows.Add(row1);
+                        row = dataTable.NewRow();
+                        row[0] = myDataReader.GetInt32(0);
+                        row[1] = "Step "+myDataReader.GetInt16(2).ToString()+": "+myDataReader.GetString(1) + ", " + myDataReader.GetString(3);
+                        dataTable.Rows.Add(row);
                     }
             }
             catch (System.Exception ex)
@@ -650,7 +645,7 @@ namespace AlmeNia
         public object selection(string table, string col, string condition, int resInt, string resStr)
         {
             string query = "";
-            string manana = "";
+            string result = "";
             try
             {
                 if (resInt != 0)
@@ -672,8 +667,8 @@ namespace AlmeNia
                     if (this.myDataReader.HasRows)
                     {
                         this.myDataReader.Read();
-                        manana = myDataReader.GetString(0);
-                        return manana;
+                        result = myDataReader.GetString(0);
+                        return result;
                     }
                 }
             }
@@ -685,7 +680,7 @@ namespace AlmeNia
             {
                 closeDDBB_Reader();
             }
-            return manana;
+            return result;
         }
 
 
@@ -1179,7 +1174,7 @@ namespace AlmeNia
             return t;
         }
 
-        internal ArrayList calculateCurveParametersStatistics(int templateS)
+        internal ArrayList calculateCurveParametersStatistics(int templateStepId)
         {
             ArrayList result = new ArrayList();
             string query = "";
@@ -1192,7 +1187,7 @@ namespace AlmeNia
                 int t = 0;
                 query = "SELECT t_Steps.t50, t_Steps.P, t_Steps.tf " +
                         "FROM t_Steps " +
-                        "WHERE t_Steps.TemplateStepId =" + templateS + " AND t_Steps.isTemplate =true";
+                        "WHERE t_Steps.TemplateStepId =" + templateStepId + " AND t_Steps.isTemplate =true";
                 openDDBB_Reader(query);
 
                 if (myDataReader.HasRows)
@@ -1207,9 +1202,9 @@ namespace AlmeNia
                             t++;
                         }
                     }
-                    if (t > 0) { t50Time = t50Time / (float)t; meanP = meanP / (float)t; tfTime = tfTime / t; }
-                    result.Add(Math.Round((double)t50Time, 1));
-                    result.Add(Math.Round((double)meanP, 2));
+                    if (t > 0) { t50Time = t50Time / t; meanP = meanP / t; tfTime = tfTime / t; }
+                    result.Add(Math.Round(t50Time, 1));
+                    result.Add(Math.Round(meanP, 2));
                     result.Add(tfTime);
                 }
                 else
@@ -1909,7 +1904,7 @@ namespace AlmeNia
         public bool updateT50AndPAndTfValues(StepCurveData stepData)
         {
             string query = null;
-            bool rows_Affected = true;
+            bool isDone = true;
             try
             {
 
@@ -1927,15 +1922,15 @@ namespace AlmeNia
             catch (System.Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                rows_Affected = false;
+                isDone = false;
             }
             finally
             {
                 closeDDBB_NQ();
             }
-            return rows_Affected;
+            return isDone;
         }
-        public bool updateAUser(int @ref, string val_1, string val_2, bool val_3)
+        public bool updateAUser(int @ref, string usern, string passw, bool adm)
         {
             string query = null;
             DialogResult result = DialogResult.None;
@@ -1943,17 +1938,17 @@ namespace AlmeNia
             bool isDone = false;
             try
             {
-                if (userExits(val_1, @ref) == false)
+                if (userExits(usern, @ref) == false)
                 {
 
                     query = "UPDATE t_User SET UserName = ?, PassW = ?, IsAdm = ? WHERE UserRef = ?";
                     this.openDDBB_NQ(query);
-                    this.myCommand.Parameters.AddWithValue("UserName", val_1);
-                    this.myCommand.Parameters.AddWithValue("PassW", val_2);
-                    this.myCommand.Parameters.AddWithValue("IsAdm", val_3);
+                    this.myCommand.Parameters.AddWithValue("UserName", usern);
+                    this.myCommand.Parameters.AddWithValue("PassW", passw);
+                    this.myCommand.Parameters.AddWithValue("IsAdm", adm);
                     this.myCommand.Parameters.AddWithValue("UserRef", @ref);
                     rows_Affected = this.myCommand.ExecuteNonQuery();
-                    result = MessageBox.Show(AlmeNia.Properties.Resources.QuestionUserBeModified + "(" + val_1 + ")", AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+                    result = MessageBox.Show(AlmeNia.Properties.Resources.QuestionUserBeModified + "(" + usern + ")", AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
                     if (result == DialogResult.OK)
                     {
                         this.myTrans.Commit();
@@ -1977,7 +1972,7 @@ namespace AlmeNia
             }
             return isDone;
         }
-        public bool updateACouple(int @ref, string val_1, string val_2)
+        public bool updateACouple(int @ref, string almenia, string qcr)
         {
 
             string query = null;
@@ -1986,15 +1981,15 @@ namespace AlmeNia
             bool isDone = false;
             try
             {
-                if (coupleExits(val_1, val_2) == false)
+                if (coupleExits(almenia, qcr) == false)
                 {
                     query = "UPDATE t_Couples SET AlmeNia = ?, QCR = ? WHERE coupleId = ?";
                     this.openDDBB_NQ(query);
-                    this.myCommand.Parameters.AddWithValue("AlmeNia", val_1);
-                    this.myCommand.Parameters.AddWithValue("QCR", val_2);
+                    this.myCommand.Parameters.AddWithValue("AlmeNia", almenia);
+                    this.myCommand.Parameters.AddWithValue("QCR", qcr);
                     this.myCommand.Parameters.AddWithValue("coupleId", @ref);
                     rows_Affected = this.myCommand.ExecuteNonQuery();
-                    result = MessageBox.Show(AlmeNia.Properties.Resources.QuestionUpdateCouple + "(" + val_1 + "-" + val_2 + ")", AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+                    result = MessageBox.Show(AlmeNia.Properties.Resources.QuestionUpdateCouple + "(" + almenia + "-" + qcr + ")", AlmeNia.Properties.Resources.AlmeNia, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
                     if (result == DialogResult.OK)
                     {
                         this.myTrans.Commit();

@@ -243,14 +243,14 @@ namespace AlmeNia {
 
     ///MM bucle que retorna lso datos de un paso La proveniencia esta dependiendo del caso
     public List<PointF> getProcessData(int stepId) {
-      String myCommand = "";
+      String myCommandText = "";
       // Points come back in DataId order, which is the order they were inserted. The 400 only
       // pre-sizes the list. An empty list is returned when the step has no values or the read
       // fails.
       List<PointF> pStepGraphPoints = new List<PointF>(400);
       try {
-        myCommand = "SELECT xValue, yValue, DataId FROM t_Value WHERE StepId=" + stepId + " ORDER BY DataId";
-        this.openDDBB_Reader(myCommand);
+        myCommandText = "SELECT xValue, yValue, DataId FROM t_Value WHERE StepId=" + stepId + " ORDER BY DataId";
+        this.openDDBB_Reader(myCommandText);
         if (this.myDataReader.HasRows) {
           while (this.myDataReader.Read()) {
             PointF pStepData = new PointF();
@@ -733,9 +733,9 @@ namespace AlmeNia {
       // Returns -1 when no template named noLinked exists. Callers then insert rows with
       // TemplateId -1.
       int resultCode = -1;
-      String myCommand = "SELECT TemplateId FROM t_ProcessTemplate WHERE ProductName ='noLinked'";
+      String myCommandText = "SELECT TemplateId FROM t_ProcessTemplate WHERE ProductName ='noLinked'";
       try {
-        openDDBB_Reader(myCommand);
+        openDDBB_Reader(myCommandText);
         if (myDataReader.HasRows) {
           myDataReader.Read();
           resultCode = myDataReader.GetInt32(0);
@@ -792,9 +792,7 @@ namespace AlmeNia {
           // points to it.
           int templateStepRef = addStepTemplateForMutitubProcess(sensorRef, refNoLinked);
           //Step Template referencie
-          processLastCreated = addStepForMutitubProcess(processLastCreated, templateStepRef);
-          
-          ret[1] = processLastCreated; //Last step created
+          ret[1] = addStepForMutitubProcess(processLastCreated, templateStepRef); //Last step created
         }          
 
       }catch (Exception exc) {
@@ -834,8 +832,7 @@ namespace AlmeNia {
           int sensorRef = (int)selection("SELECT coupleId FROM t_Couples WHERE QCR='" + escapeSql((String) values[3]) + "'");          
           int templateStepRef = addStepTemplateForMutitubProcess(sensorRef, refNoLinked);
           //Step Template referencie
-          processLastCreated = addStepForMutitubProcess(processLastCreated, templateStepRef);          
-          stepId = processLastCreated; //Last step created
+          stepId = addStepForMutitubProcess(processLastCreated, templateStepRef); //Last step created
         }          
 
       }catch (Exception exc) {
@@ -1128,8 +1125,7 @@ namespace AlmeNia {
         myCommandText = "SELECT * FROM t_Couples WHERE QCR ='" + escapeSql(qcr.Trim()) + "'";            
         openDDBB_Reader(myCommandText);
         if (myDataReader.HasRows) {
-          String stringmex = Properties.Resources.MMAlmeNiaQCRFormOnlyQCR;
-          MessageBox.Show(stringmex, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
+          MessageBox.Show(Properties.Resources.MMAlmeNiaQCRFormOnlyQCR, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Information);
           resultCode = true;
         }
       }
