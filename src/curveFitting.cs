@@ -291,8 +291,8 @@ namespace AlmeNia
 
             for (int i = excluded; i < stepValues.Count - excluded; i++)
             {
-                        xValues.Add((double)stepValues[i].X);
-                        yValues.Add((double)stepValues[i].Y);
+                        xValues.Add(stepValues[i].X);
+                        yValues.Add(stepValues[i].Y);
 
             }
 
@@ -320,25 +320,11 @@ namespace AlmeNia
             {
                 pos = 0;
 
-                // After this walk pos equals sup, the half-time sample index. The reads inside
-                // have no effect.
+                // After this walk pos equals sup, the half-time sample index.
                 while (pos < sup)
                 {
-
-                    double val = 0;
-                    val = xValues[pos];
-                    double valy = 0;
-                    valy = yValues[pos];
-
                     pos++;
                 }
-            }
-            else
-            {
-                double val = 0;
-                val = xValues[pos];
-                double valy = 0;
-                valy = yValues[pos];
             }
 
             valuesVector = yValues;
@@ -373,7 +359,7 @@ namespace AlmeNia
             v2 = v1 - 2 * (v1 - vm);
             v2aux = v2;
             // The fit window is five times the half-time index, capped at the data length.
-            tlim = (int)pos * 5;
+            tlim = pos * 5;
             if (tlim > valuesVector.Count)
             {
                 tlim = valuesVector.Count;
@@ -403,8 +389,8 @@ namespace AlmeNia
 
             for (int i = excluded; i < stepValues.Count; i++)
             {
-                xValues.Add((double)stepValues[i].X);
-                yValues.Add((double)stepValues[i].Y);
+                xValues.Add(stepValues[i].X);
+                yValues.Add(stepValues[i].Y);
             }
             
             if (t50wait == 0)
@@ -432,19 +418,8 @@ namespace AlmeNia
 
                 while (pos < sup)
                 {
-                    double val = 0;
-                    val = xValues[pos];
-                    double valy = 0;
-                    valy = yValues[pos];
                     pos++;
                 }
-            }
-            else
-            {
-                double val = 0;
-                val = xValues[pos];
-                double valy = 0;
-                valy = yValues[pos];
             }
 
             valuesVector = yValues;
@@ -481,7 +456,7 @@ namespace AlmeNia
             v2 = v1 - 2 * (v1 - vm);
             v2aux = v2;
 
-            tlim = (int)pos * 5;
+            tlim = pos * 5;
 
             if (tlim > valuesVector.Count)
             {
@@ -514,8 +489,7 @@ namespace AlmeNia
         /// </summary>
         internal virtual void fitCurve()
         {
-            double diff = v1;
-            double dif = diff - v2;
+            double dif = v1 - v2;
             lastSigmoidValues.Clear();
             for (int q = 0; q < tlim; q++)
             {
@@ -782,7 +756,7 @@ namespace AlmeNia
             // Returns 0 when no further step can be taken (zero or NaN gradient, singular
             // determinant, NaN level), which ends the caller's loop; otherwise returns dcalc,
             // which the callers treat as "keep going" while it stays positive.
-            double sum1 = 0, sum2 = 0, sum3 = 0, sum4 = 0, stest7 = 0, fmin = 0;
+            double sum1 = 0, sum2 = 0, sum3 = 0, sum4 = 0, sum5 = 0, fmin = 0;
             double[,] valued = new double[4, 4];
             double[] resultd = new double[4];
             double dcalc = 0;
@@ -848,14 +822,14 @@ namespace AlmeNia
 
             for (int i = 0; i < tlim; i++)
             {
-                stest7 += Math.Pow(yValues[i] - lastSigmoidValues[i].Y, 2);
+                sum5 += Math.Pow(yValues[i] - lastSigmoidValues[i].Y, 2);
             }
 
             // Forward-difference gradient: change in squared error caused by each single nudge.
             resultd[0] = sum2 - sum1;
             resultd[1] = sum3 - sum1;
             resultd[2] = sum4 - sum1;
-            resultd[3] = stest7 - sum1;
+            resultd[3] = sum5 - sum1;
 
 
             fmin = 0;
@@ -1057,7 +1031,7 @@ namespace AlmeNia
             // Time at which the curve has covered 99% of its drop: solving 1/(1+(t/T50)^P)=0.01
             // gives t=T50·99^(1/P). Example: T50=10, P=2 gives 99.5. The result is truncated to an
             // int.
-            t99 = (int)(t50obs * Math.Pow(99.00, (double)(1 / pobs)));
+            t99 = (int)(t50obs * Math.Pow(99.00, 1 / pobs));
         }
 
         /// <summary>
@@ -1072,7 +1046,7 @@ namespace AlmeNia
 
             for (int q = 0; q < xValues.Count; q++)
             {
-                double ti = 1 + Math.Pow((double)xValues[q] / t50obs, (double)pobs);
+                double ti = 1 + Math.Pow(xValues[q] / t50obs, pobs);
                 dsumaux = dsumaux + Math.Pow(yValues[q] - (v2 + (diffaux / ti)), 2);
             }
 

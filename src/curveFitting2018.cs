@@ -18,9 +18,8 @@ namespace AlmeNia
         /// Holds the value returned by the latest leastSquare call, which is the residual sum of
         /// squares after its step. getLeastSquareLastResult rounds it to 2 decimals.
         /// </summary>
-        private double a;
+        private double leastSquareLastResult;
         private const int ITERATIONS = 500;
-        static Func<double, double> o;
 
         /// <summary>
         /// Constructor class for fitting procedures. It is created 
@@ -28,7 +27,7 @@ namespace AlmeNia
         /// </summary>
         public curveFitting2018()
         {
-            a = 1;
+            leastSquareLastResult = 1;
         }
 
         ///<summary>
@@ -194,8 +193,8 @@ namespace AlmeNia
             // results, divided by the newest result, is below 0.01 in magnitude.
             while (steps < ITERATIONS)
             {
-                a = leastSquare();
-                resultList.Add(a);
+                leastSquareLastResult = leastSquare();
+                resultList.Add(leastSquareLastResult);
                 if (resultList.Count > 10)
                 {
                     double[] Tenresult = new double[10];
@@ -232,7 +231,7 @@ namespace AlmeNia
         {
             get
             {
-                return Math.Round(a, 2);
+                return Math.Round(leastSquareLastResult, 2);
             }
         }
 
@@ -247,9 +246,8 @@ namespace AlmeNia
             double[,] matrix = new double[4, 4];                   //matrix for least square
 
             double sum1 = 0, sum2 = 0, sum3 = 0, sum4 = 0, sum0 = 0, sum5 = 0, sum6 = 0;
-            double temp1 = 0, temp2 = 0, temp3 = 0;
-            // This local 'a' hides the field of the same name.
-            double detA = 0, a = 0;
+            double temp2 = 0, temp3 = 0;
+            double stepLength = 0, residual = 0;
             int index = yValues.Count;
 
             //initial values for matrix
@@ -328,9 +326,7 @@ namespace AlmeNia
                 diff[i] = diff[i] * -1 / norm;
             }
 
-            // Residual sums at 0, 1 and 2 steps along that direction are stored in temp1, sum5 and
-            // sum6.
-            temp1 = sum0;
+            // Residual sums at 0, 1 and 2 steps along that direction are sum0, sum5 and sum6.
             v1 = (float)(v1 + (dv) * diff[0]);
             v2 = (float)(v2 + (dv) * diff[1]);
             t50obs = (float)(t50obs + (dt) * diff[2]);
@@ -353,24 +349,24 @@ namespace AlmeNia
                                               { 1, 1, 1 },
                                               { 4, 2, 1 } });
             temp2 = calculeMatrixDeterminant(new double[,]
-                                            { { temp1, 0, 1 },
+                                            { { sum0, 0, 1 },
                                               { sum5, 1, 1 },
                                               { sum6, 2, 1 } }) / temp3;
             temp3 = calculeMatrixDeterminant(new double[,]
-                                            { { 0, temp1, 1 },
+                                            { { 0, sum0, 1 },
                                               { 1, sum5, 1 },
                                               { 4, sum6, 1 } }) / temp3;
             // The parabola's vertex, s = -B/(2A).
-            detA = -temp3 / 2 / temp2;
+            stepLength = -temp3 / 2 / temp2;
             // Restarts from the unmoved parameters before taking the step to the vertex.
             v1 = param[0];
             v2 = param[1];
             t50obs = param[2];
             pobs = param[3];
-            v1 = (float)(v1 + detA * (diff[0]) * dv / 2);
-            v2 = (float)(v2 + detA * (diff[1]) * dv / 2);
-            t50obs = (float)(t50obs + detA * (diff[2]) * dt / 2);
-            pobs = (float)(pobs + detA * (diff[3]) * dp / 2);
+            v1 = (float)(v1 + stepLength * (diff[0]) * dv / 2);
+            v2 = (float)(v2 + stepLength * (diff[1]) * dv / 2);
+            t50obs = (float)(t50obs + stepLength * (diff[2]) * dt / 2);
+            pobs = (float)(pobs + stepLength * (diff[3]) * dp / 2);
 
             if (float.IsNaN(t50obs))
                 t50obs = 0;
@@ -385,9 +381,9 @@ namespace AlmeNia
             }
             fitCurve();
             for (int i = 0; i < index; i++)
-                a += Math.Pow((yValues[i] - lastSigmoidValues[i].Y), 2);
+                residual += Math.Pow((yValues[i] - lastSigmoidValues[i].Y), 2);
             // Returns the residual sum of squares after the step.
-            return a;
+            return residual;
         }
 
         /// <summary>
@@ -397,10 +393,7 @@ namespace AlmeNia
         {
             MathNet.Numerics.LinearAlgebra.Matrix<double> m =
                             MathNet.Numerics.LinearAlgebra.Matrix<double>.Build.DenseOfArray(val);
-            double resultado;
-
-            resultado = m.Determinant();
-            return resultado;
+            return m.Determinant();
         }
 
         /// <summary>
@@ -417,7 +410,7 @@ namespace AlmeNia
             for (int i = 0; i < length; i++)
             {
                 valor = 0;
-                T = (double)xValues[i];
+                T = xValues[i];
                 // Model y = v2 + (v1-v2)/(1+(T/T50)^p). At T = T50 it gives the midpoint; for
                 // example, v1=10, v2=0, T=T50 gives 5. At T = 0 it gives v1 when p > 0.
                 x = 1 + Math.Pow(((T) / t50obs), pobs);
