@@ -1,409 +1,307 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
+namespace AlmeNia {
 
-namespace AlmeNia
-{
-    /// <summary>
-    /// Class <c>frmMultitubProcessMacro</c> represents a folder creation/edition form.
-    /// </summary>
-    public partial class frmMultitubProcessMacro : Form
-    {
-        private dataGridMultitub dgMultitub;          
-        private ParentForm parent;                                
-        internal string[] oldMacroCRUValues;             
-        private int trashRef;
-        private List<macroProcessAssChanges> listOfAssMacroProcessChanges;
+    public partial class frmMultitubProcessMacro : System.Windows.Forms.Form {
+        private System.ComponentModel.IContainer components = null;
 
-        /// <summary>
-        /// Stucture used to store the changes made in the Macro-Process Association administration
-        /// </summary>
-        public struct macroProcessAssChanges
+        protected override void Dispose(bool disposing)
         {
-            public string action; 
-            public string oldMacro;
-            public string newMacro;
-            public string processName;            
-        }      
-        /// <summary>
-        /// Class <c>frmMultitubProcessMacro</c> class constructor, starts the form components.
-        /// </summary>        
-        public frmMultitubProcessMacro()
-        {
-            InitializeComponent();
-            oldMacroCRUValues = new string[2];
-            listOfAssMacroProcessChanges = new List<macroProcessAssChanges>();
-        }
-        /// <summary>
-        /// Class <c>frmMultitubProcessMacro</c> class load event handler, loads the folder list using the <c>dataGridMultitub</c> associated class.
-        /// </summary>
-        private void frmMultitubProcessMacro_Load(object sender, EventArgs e)
-        {
-            Size s = this.MdiParent.ClientSize;
-            this.Size = new Size((int)(s.Width - (s.Width * .3)), (int)(s.Height - (s.Height * .6)));
-            parent = (ParentForm)MdiParent;
-            parent.getParameters.iniMultiprocessList();
-            refreshMacroView(true);
-            getTrashMacroReference();
-        }
-        /// <summary>
-        /// Method that obtain the process trash reference.
-        /// </summary>
-        private void getTrashMacroReference()
-        {
-            trashRef = (int)parent.getDataBase.selection("SELECT TemplateId FROM " +
-                                                    "t_ProcessTemplate WHERE ProductName='Processes Trash' ");
-        }
-        /// <summary>
-        /// Setter <c>setMacroName</c>, set the  macro name in the <c>txtBoxMacroName</c>.
-        /// </summary>
-        public string setMacroName
-        {            
-            set {this.txtBoxMacroName.Text = value;}            
-        }
-        /// <summary>
-        /// Setter <c>setDescription</c>, set the  macro description in the <c>rtBoxMacroDescription</c>.
-        /// </summary>
-        public string setDescription
-        {
-            set { this.rtBoxMacroDescription.Text = value; }
-        }
-        /// <summary>
-        /// Method <c>refreshMacroView</c>, refresh the grid using the dataGridMultiTub associated class. Empty the dgv and loads the info.
-        /// <param name="visible">boolean value to show enabled or disabled folders.</param>
-        /// </summary>          
-        private void refreshMacroView(bool visible) {
-			if (dgMultitub != null) { dgMultitub.Dispose(); }
-			if (dgvMacroList.Rows.Count > 0) {
-                dgvMacroList.Columns.Clear();
+            // Managed components are released only on an explicit dispose; the finalizer path
+            // skips them but still reaches the base call.
+            if (disposing && (components != null))
+            {
+                components.Dispose();
             }
-            dgMultitub = new dataGridMultitub((ParentForm)MdiParent);
-            if (visible) { dgMultitub.setDataGrid("macrosList", dgvMacroList); }
-            else { dgMultitub.setDataGrid("macrosListNoVisible", dgvMacroList); }
+            base.Dispose(disposing);
         }
+
         /// <summary>
-        /// Clear the folder form inputs.
+        /// Modify, Remove and Disable Folder start disabled; the code-behind enables them only once
+        /// a row is selected.
         /// </summary>
-        private void clearCRUMacroFormFiels() {
-            this.txtBoxMacroName.Text = "";
+        private void InitializeComponent()
+        {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmMultitubProcessMacro));
+            this.tlpanelExtern = new System.Windows.Forms.TableLayoutPanel();
+            this.tlPanelMacrosGestion = new System.Windows.Forms.TableLayoutPanel();
+            this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
+            this.lblMacroName = new System.Windows.Forms.Label();
+            this.txtBoxMacroName = new System.Windows.Forms.TextBox();
+            this.rtBoxMacroDescription = new System.Windows.Forms.RichTextBox();
+            this.lblMacroDescription = new System.Windows.Forms.Label();
+            this.lblMacroList = new System.Windows.Forms.Label();
+            this.dgvMacroList = new System.Windows.Forms.DataGridView();
+            this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
+            this.btnMacroProcessAdm = new System.Windows.Forms.Button();
+            this.btnShowHideMacros = new System.Windows.Forms.Button();
+            this.btnHideMacro = new System.Windows.Forms.Button();
+            this.btnAddMacro = new System.Windows.Forms.Button();
+            this.btnModifyMacro = new System.Windows.Forms.Button();
+            this.btnRemoveMacro = new System.Windows.Forms.Button();
+            this.tlpanelExtern.SuspendLayout();
+            this.tlPanelMacrosGestion.SuspendLayout();
+            this.tableLayoutPanel2.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvMacroList)).BeginInit();
+            this.tableLayoutPanel1.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // tlpanelExtern
+            // 
+            this.tlpanelExtern.ColumnCount = 1;
+            this.tlpanelExtern.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tlpanelExtern.Controls.Add(this.tlPanelMacrosGestion, 0, 0);
+            this.tlpanelExtern.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tlpanelExtern.Location = new System.Drawing.Point(0, 0);
+            this.tlpanelExtern.Name = "tlpanelExtern";
+            this.tlpanelExtern.RowCount = 1;
+            this.tlpanelExtern.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tlpanelExtern.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 20F));
+            this.tlpanelExtern.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 20F));
+            this.tlpanelExtern.Size = new System.Drawing.Size(1001, 382);
+            this.tlpanelExtern.TabIndex = 0;
+            // 
+            // tlPanelMacrosGestion
+            // 
+            this.tlPanelMacrosGestion.ColumnCount = 3;
+            this.tlPanelMacrosGestion.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 55.51217F));
+            this.tlPanelMacrosGestion.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 29.82593F));
+            this.tlPanelMacrosGestion.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 14.66191F));
+            this.tlPanelMacrosGestion.Controls.Add(this.tableLayoutPanel2, 1, 1);
+            this.tlPanelMacrosGestion.Controls.Add(this.lblMacroList, 0, 0);
+            this.tlPanelMacrosGestion.Controls.Add(this.dgvMacroList, 0, 1);
+            this.tlPanelMacrosGestion.Controls.Add(this.tableLayoutPanel1, 2, 1);
+            this.tlPanelMacrosGestion.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tlPanelMacrosGestion.Location = new System.Drawing.Point(3, 3);
+            this.tlPanelMacrosGestion.Name = "tlPanelMacrosGestion";
+            this.tlPanelMacrosGestion.RowCount = 2;
+            this.tlPanelMacrosGestion.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 5F));
+            this.tlPanelMacrosGestion.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 95F));
+            this.tlPanelMacrosGestion.Size = new System.Drawing.Size(995, 376);
+            this.tlPanelMacrosGestion.TabIndex = 0;
+            this.tlPanelMacrosGestion.Paint += new System.Windows.Forms.PaintEventHandler(this.tlPanelMacrosGestion_Paint);
+            // 
+            // tableLayoutPanel2
+            // 
+            this.tableLayoutPanel2.ColumnCount = 1;
+            this.tableLayoutPanel2.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tableLayoutPanel2.Controls.Add(this.lblMacroName, 0, 0);
+            this.tableLayoutPanel2.Controls.Add(this.txtBoxMacroName, 0, 1);
+            this.tableLayoutPanel2.Controls.Add(this.rtBoxMacroDescription, 0, 4);
+            this.tableLayoutPanel2.Controls.Add(this.lblMacroDescription, 0, 3);
+            this.tableLayoutPanel2.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tableLayoutPanel2.Location = new System.Drawing.Point(555, 21);
+            this.tableLayoutPanel2.Name = "tableLayoutPanel2";
+            this.tableLayoutPanel2.RowCount = 6;
+            this.tableLayoutPanel2.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 5F));
+            this.tableLayoutPanel2.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 5F));
+            this.tableLayoutPanel2.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 5F));
+            this.tableLayoutPanel2.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 5F));
+            this.tableLayoutPanel2.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 40F));
+            this.tableLayoutPanel2.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 40F));
+            this.tableLayoutPanel2.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 20F));
+            this.tableLayoutPanel2.Size = new System.Drawing.Size(290, 352);
+            this.tableLayoutPanel2.TabIndex = 5;
+            // 
+            // lblMacroName
+            // 
+            this.lblMacroName.AutoSize = true;
+            this.lblMacroName.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.lblMacroName.Location = new System.Drawing.Point(3, 0);
+            this.lblMacroName.Name = "lblMacroName";
+            this.lblMacroName.Size = new System.Drawing.Size(284, 17);
+            this.lblMacroName.TabIndex = 1;
+            this.lblMacroName.Text = "Folder Name";
+            this.lblMacroName.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            // 
+            // txtBoxMacroName
+            // 
+            this.txtBoxMacroName.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.txtBoxMacroName.Location = new System.Drawing.Point(3, 20);
+            this.txtBoxMacroName.MaxLength = 30;
+            this.txtBoxMacroName.Name = "txtBoxMacroName";
+            this.txtBoxMacroName.Size = new System.Drawing.Size(284, 20);
+            this.txtBoxMacroName.TabIndex = 3;
+            // 
+            // rtBoxMacroDescription
+            // 
+            this.rtBoxMacroDescription.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.rtBoxMacroDescription.Location = new System.Drawing.Point(3, 71);
+            this.rtBoxMacroDescription.MaxLength = 500;
+            this.rtBoxMacroDescription.Name = "rtBoxMacroDescription";
+            this.rtBoxMacroDescription.Size = new System.Drawing.Size(284, 134);
+            this.rtBoxMacroDescription.TabIndex = 5;
             this.rtBoxMacroDescription.Text = "";
-        }
-        /// <summary>
-        /// Event raised when the header is clicked, previous order validation.
-        /// </summary>
-        private void dgvMacroList_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
-        {                        
-            if (dgvMacroList.Columns[e.ColumnIndex].HeaderText == Properties.Resources.ColumnLastDateUpd)
-            {
-                SortOrder so = this.dgvMacroList.Columns["DateTimeStamp"].HeaderCell.SortGlyphDirection;
-                if (so == SortOrder.Ascending)
-                {
-                    dgvMacroList.Sort(dgvMacroList.Columns["DateTimeStamp"], System.ComponentModel.ListSortDirection.Descending);
-                    dgvMacroList.Columns[Properties.Resources.ColumnLastDateUpd].HeaderCell.SortGlyphDirection = SortOrder.Descending;
-                    return;
-                }
-
-                dgvMacroList.Sort(dgvMacroList.Columns["DateTimeStamp"], System.ComponentModel.ListSortDirection.Ascending);                 
-                dgvMacroList.Columns[Properties.Resources.ColumnLastDateUpd].HeaderCell.SortGlyphDirection = SortOrder.Ascending;                                
-            }
-        }
-        /// <summary>
-        /// Sets the CRU buttons state depending on whether a row is selected.
-        /// </summary>
-        internal void cruMacroButtonsStatesAtSelectedItem(bool isRowSelected)
-        {
-            if (isRowSelected)
-            {
-                if (trashRef != dgMultitub.getMacroIdToCRU)
-                {
-                    if (this.btnHideMacro.Text == Properties.Resources.MMEnableMacro)
-                    {
-                        this.btnModifyMacro.Enabled = false;
-                        this.btnRemoveMacro.Enabled = false;
-                        this.btnAddMacro.Text = Properties.Resources.MMClearSelection;                        
-                    }
-                    else if (this.btnHideMacro.Text == Properties.Resources.MMDisableMacro)
-                    {
-                        this.btnModifyMacro.Enabled = true;
-                        this.btnRemoveMacro.Enabled = true;
-                    }                    
-                    this.btnAddMacro.Text = Properties.Resources.MMClearSelection;
-                    this.btnAddMacro.Enabled = true;
-                    this.btnHideMacro.Enabled = true;
-                    this.txtBoxMacroName.Enabled = true;
-                    this.rtBoxMacroDescription.Enabled = true;
-                    if (!btnShowHideMacros.Enabled)
-                    {
-                        this.btnShowHideMacros.Enabled = true;
-                    }
-                }
-                else
-                {
-                    this.txtBoxMacroName.Enabled = false;
-                    this.rtBoxMacroDescription.Enabled = false;
-                    this.btnAddMacro.Enabled = false;
-                    this.btnModifyMacro.Enabled = false;
-                    this.btnRemoveMacro.Enabled = false;
-                    this.btnHideMacro.Enabled = false;
-                    this.btnShowHideMacros.Enabled = false;
-                    return;
-                }
-            }
-            else
-            {
-                this.btnModifyMacro.Enabled = false;
-                this.btnRemoveMacro.Enabled = false;
-                this.btnAddMacro.Text = Properties.Resources.MMAddButton;
-                this.btnAddMacro.Enabled = true;
-                if (this.btnHideMacro.Text == Properties.Resources.MMDisableMacro)
-                {
-                    btnHideMacro.Enabled = false;
-                }
-                else if (this.btnHideMacro.Text == Properties.Resources.MMEnableMacro)
-                {
-                    this.btnAddMacro.Text = Properties.Resources.MMClearSelection;                    
-                    this.btnAddMacro.Enabled = false;
-                    this.btnHideMacro.Enabled = false;                    
-                }
-            }
-        }
-        /// <summary>
-        /// Disables the CRU buttons and sets their text for the disabled folders view.
-        /// </summary>
-        private void disableCruButtons()
-        {
-            this.btnModifyMacro.Enabled = false;
-            this.btnRemoveMacro.Enabled = false;
-            this.btnAddMacro.Text = Properties.Resources.MMClearSelection;
-            this.btnAddMacro.Enabled = false;
+            // 
+            // lblMacroDescription
+            // 
+            this.lblMacroDescription.AutoSize = true;
+            this.lblMacroDescription.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.lblMacroDescription.Location = new System.Drawing.Point(3, 51);
+            this.lblMacroDescription.Name = "lblMacroDescription";
+            this.lblMacroDescription.Size = new System.Drawing.Size(284, 17);
+            this.lblMacroDescription.TabIndex = 6;
+            this.lblMacroDescription.Text = "Folder Description";
+            this.lblMacroDescription.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            // 
+            // lblMacroList
+            // 
+            this.lblMacroList.AutoSize = true;
+            this.lblMacroList.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.lblMacroList.Location = new System.Drawing.Point(3, 0);
+            this.lblMacroList.Name = "lblMacroList";
+            this.lblMacroList.Size = new System.Drawing.Size(546, 18);
+            this.lblMacroList.TabIndex = 0;
+            this.lblMacroList.Text = "Folder List";
+            this.lblMacroList.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            // 
+            // dgvMacroList
+            // 
+            this.dgvMacroList.AllowUserToAddRows = false;
+            this.dgvMacroList.AllowUserToDeleteRows = false;
+            this.dgvMacroList.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dgvMacroList.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.dgvMacroList.Location = new System.Drawing.Point(3, 21);
+            this.dgvMacroList.MultiSelect = false;
+            this.dgvMacroList.Name = "dgvMacroList";
+            this.dgvMacroList.ReadOnly = true;
+            this.dgvMacroList.Size = new System.Drawing.Size(546, 352);
+            this.dgvMacroList.TabIndex = 3;
+            this.dgvMacroList.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgvMacroList_ColumnHeaderMouseClick);
+            // 
+            // tableLayoutPanel1
+            // 
+            this.tableLayoutPanel1.ColumnCount = 1;
+            this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tableLayoutPanel1.Controls.Add(this.btnMacroProcessAdm, 0, 7);
+            this.tableLayoutPanel1.Controls.Add(this.btnShowHideMacros, 0, 5);
+            this.tableLayoutPanel1.Controls.Add(this.btnHideMacro, 0, 4);
+            this.tableLayoutPanel1.Controls.Add(this.btnAddMacro, 0, 0);
+            this.tableLayoutPanel1.Controls.Add(this.btnModifyMacro, 0, 1);
+            this.tableLayoutPanel1.Controls.Add(this.btnRemoveMacro, 0, 2);
+            this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tableLayoutPanel1.Location = new System.Drawing.Point(851, 21);
+            this.tableLayoutPanel1.Name = "tableLayoutPanel1";
+            this.tableLayoutPanel1.RowCount = 8;
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 5F));
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 5F));
+            this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 15F));
+            this.tableLayoutPanel1.Size = new System.Drawing.Size(141, 352);
+            this.tableLayoutPanel1.TabIndex = 4;
+            // 
+            // btnMacroProcessAdm
+            // 
+            this.btnMacroProcessAdm.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.btnMacroProcessAdm.Location = new System.Drawing.Point(3, 297);
+            this.btnMacroProcessAdm.Name = "btnMacroProcessAdm";
+            this.btnMacroProcessAdm.Size = new System.Drawing.Size(135, 52);
+            this.btnMacroProcessAdm.TabIndex = 5;
+            this.btnMacroProcessAdm.Text = "Process Folder Administration";
+            this.btnMacroProcessAdm.UseVisualStyleBackColor = true;
+            this.btnMacroProcessAdm.Click += new System.EventHandler(this.btnMacroProcessAdm_Click);
+            // 
+            // btnShowHideMacros
+            // 
+            this.btnShowHideMacros.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.btnShowHideMacros.Location = new System.Drawing.Point(3, 228);
+            this.btnShowHideMacros.Name = "btnShowHideMacros";
+            this.btnShowHideMacros.Size = new System.Drawing.Size(135, 46);
+            this.btnShowHideMacros.TabIndex = 4;
+            this.btnShowHideMacros.Text = "Show Disabled Folders";
+            this.btnShowHideMacros.UseVisualStyleBackColor = true;
+            this.btnShowHideMacros.Click += new System.EventHandler(this.btnShowHideMacros_Click);
+            // 
+            // btnHideMacro
+            // 
+            this.btnHideMacro.Dock = System.Windows.Forms.DockStyle.Fill;
             this.btnHideMacro.Enabled = false;
-            this.btnHideMacro.Text = Properties.Resources.MMEnableMacro;
-            this.txtBoxMacroName.ReadOnly = true;
-            this.rtBoxMacroDescription.ReadOnly = true;
-        }
-        /// <summary>
-        /// Enables the CRU buttons and sets their text for the enabled folders view.
-        /// </summary>
-        private void enableCruButtons()
-        {
+            this.btnHideMacro.Location = new System.Drawing.Point(3, 176);
+            this.btnHideMacro.Name = "btnHideMacro";
+            this.btnHideMacro.Size = new System.Drawing.Size(135, 46);
+            this.btnHideMacro.TabIndex = 3;
+            this.btnHideMacro.Text = "Disable Folder";
+            this.btnHideMacro.UseVisualStyleBackColor = true;
+            this.btnHideMacro.Click += new System.EventHandler(this.btnHideMacro_Click);
+            // 
+            // btnAddMacro
+            // 
+            this.btnAddMacro.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.btnAddMacro.Location = new System.Drawing.Point(3, 3);
+            this.btnAddMacro.Name = "btnAddMacro";
+            this.btnAddMacro.Size = new System.Drawing.Size(135, 46);
+            this.btnAddMacro.TabIndex = 0;
+            this.btnAddMacro.Text = "Add";
+            this.btnAddMacro.UseVisualStyleBackColor = true;
+            this.btnAddMacro.Click += new System.EventHandler(this.btnAddMacro_Click);
+            // 
+            // btnModifyMacro
+            // 
+            this.btnModifyMacro.Dock = System.Windows.Forms.DockStyle.Fill;
             this.btnModifyMacro.Enabled = false;
+            this.btnModifyMacro.Location = new System.Drawing.Point(3, 55);
+            this.btnModifyMacro.Name = "btnModifyMacro";
+            this.btnModifyMacro.Size = new System.Drawing.Size(135, 46);
+            this.btnModifyMacro.TabIndex = 1;
+            this.btnModifyMacro.Text = "Modify";
+            this.btnModifyMacro.UseVisualStyleBackColor = true;
+            this.btnModifyMacro.Click += new System.EventHandler(this.btnModifyMacro_Click);
+            // 
+            // btnRemoveMacro
+            // 
+            this.btnRemoveMacro.Dock = System.Windows.Forms.DockStyle.Fill;
             this.btnRemoveMacro.Enabled = false;
-            this.btnAddMacro.Text = Properties.Resources.MMAddButton;
-            this.btnAddMacro.Enabled = true;
-            this.btnHideMacro.Enabled = false;
-            this.btnHideMacro.Text = Properties.Resources.MMDisableMacro;
-            this.txtBoxMacroName.ReadOnly = false;
-            this.rtBoxMacroDescription.ReadOnly = false;
+            this.btnRemoveMacro.Location = new System.Drawing.Point(3, 107);
+            this.btnRemoveMacro.Name = "btnRemoveMacro";
+            this.btnRemoveMacro.Size = new System.Drawing.Size(135, 46);
+            this.btnRemoveMacro.TabIndex = 2;
+            this.btnRemoveMacro.Text = "Remove";
+            this.btnRemoveMacro.UseVisualStyleBackColor = true;
+            this.btnRemoveMacro.Click += new System.EventHandler(this.btnRemoveMacro_Click);
+            // 
+            // frmMultitubProcessMacro
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(1001, 382);
+            this.Controls.Add(this.tlpanelExtern);
+            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+            this.MaximizeBox = false;
+            this.Name = "frmMultitubProcessMacro";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Text = "Add  New Folder";
+            this.Load += new System.EventHandler(this.frmMultitubProcessMacro_Load);
+            this.tlpanelExtern.ResumeLayout(false);
+            this.tlPanelMacrosGestion.ResumeLayout(false);
+            this.tlPanelMacrosGestion.PerformLayout();
+            this.tableLayoutPanel2.ResumeLayout(false);
+            this.tableLayoutPanel2.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvMacroList)).EndInit();
+            this.tableLayoutPanel1.ResumeLayout(false);
+            this.ResumeLayout(false);
         }
+
+        private System.Windows.Forms.TableLayoutPanel tlpanelExtern;
+        private System.Windows.Forms.TableLayoutPanel tlPanelMacrosGestion;
+        private System.Windows.Forms.Label lblMacroList;
+        private System.Windows.Forms.Label lblMacroName;
+        private System.Windows.Forms.DataGridView dgvMacroList;
+        private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
+        private System.Windows.Forms.Button btnModifyMacro;
+        private System.Windows.Forms.Button btnAddMacro;
+        private System.Windows.Forms.Button btnRemoveMacro;
+        private System.Windows.Forms.TextBox txtBoxMacroName;
+        private System.Windows.Forms.RichTextBox rtBoxMacroDescription;
+        private System.Windows.Forms.TableLayoutPanel tableLayoutPanel2;
+        private System.Windows.Forms.Label lblMacroDescription;
         /// <summary>
-        /// Method <c>verifyFielsCRUMacro</c> validate that the required information is typed into the Text fields, else error dialog will appear asking to complete the field.
+        /// The audit entry compares this button's text with the literals "Enable Folder" and
+        /// "Disable Folder", so any other text leaves the audit comment empty.
         /// </summary>
-        /// <returns>false or true representing if the data is valid or not.</returns>
-        private bool verifyFielsCRUMacro()
-        {
-            bool process = true;
-            if ((txtBoxMacroName.Text.Trim().Length > 0)&& (txtBoxMacroName.Text!="")){
-                if (txtBoxMacroName.Text.Trim() != oldMacroCRUValues[0])
-                {
-                    int count = parent.getDataBase.countRows(" ProductName ", " t_ProcessTemplate WHERE" +
-                                                  " ProductName='" + txtBoxMacroName.Text.Trim().Replace("'", "''") + "'");
-                    if (count > 0)
-                    {
-                       MessageBox.Show(Properties.Resources.MMMacroFormInUse0 + txtBoxMacroName.Text +Properties.Resources.MMMacroFormInUse1, 
-								Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                        process = false;
-                    }
-                    else if (count == 0)
-                    {
-                        process = true;
-                    }
-                    
-                }
-                
-            }
-
-            else if ((txtBoxMacroName.Text.Trim().Length == 0)||(txtBoxMacroName.Text=="")){
-                MessageBox.Show(Properties.Resources.MMMacroFormMandField, Properties.Resources.AlmeNia,
-								MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                process = false;
-            }                        
-            if (!process) { this.txtBoxMacroName.Focus(); }
-            return process;
-        }
-        /// <summary>
-        /// Button <c>btnAddMacro_Click</c> CRU method.
-        /// </summary>
-        private void btnAddMacro_Click(object sender, EventArgs e)
-        {
-            if (((Button)sender).Text == Properties.Resources.MMAddButton)
-            { 
-                if(verifyFielsCRUMacro())      // Values validation.
-                {
-                    // Saves the new folder in the BD.
-                    object[] dataStr = new object[3];
-                    fillCRUDataToSave(ref dataStr, false);
-                    if (parent.getDataBase.addAMacro(dataStr))
-                    {
-                        newAuditEntry((Button)sender);
-                        dgMultitub = null;
-                        refreshMacroView(true);                        
-                        clearCRUMacroFormFiels();  // Clears the form.
-                    }
-                }
-            }
-            else
-            {
-                this.dgvMacroList.ClearSelection();
-
-                clearCRUMacroFormFiels();
-                cruMacroButtonsStatesAtSelectedItem(false);
-            }
-        }
-
-        private void fillCRUDataToSave(ref object[] dataStr, bool isUpdate)
-        {
-            dataStr[0] = this.txtBoxMacroName.Text.Trim();
-            dataStr[1] = this.rtBoxMacroDescription.Text;
-            dataStr[2] = parent.getParameters.getSetUserRef;
-            if(isUpdate)
-            { dataStr[3] = dgMultitub.getMacroIdToCRU; }            
-        }
-        /// <summary>
-        /// Button <c>btnModifyMacro_Click</c> CRU method.
-        /// </summary>
-        private void btnModifyMacro_Click(object sender, EventArgs e)
-        {
-            if (verifyFielsCRUMacro())      // Values validation.
-            {
-                // Edits the existing folder in the BD.
-                object[] dataStr = new object[4];
-                fillCRUDataToSave(ref dataStr, true);     
-                if (parent.getDataBase.updateAMacro(dataStr))
-                {
-                    newAuditEntry((Button)sender);
-                    refreshMacroView(true);
-                    
-                    clearCRUMacroFormFiels();  // Clears the form.
-                    cruMacroButtonsStatesAtSelectedItem(false);
-                }               
-            }
-        }         
-        /// <summary>
-        /// Button <c>btnRemoveMacro_Click</c> CRU method.
-        /// </summary>
-        private void btnRemoveMacro_Click(object sender, EventArgs e)
-        {
-            if (parent.getDataBase.deleteAMacro(dgMultitub.getMacroIdToCRU))
-            {                                
-                newAuditEntry((Button)sender);
-                refreshMacroView(true);
-                clearCRUMacroFormFiels();  // Clears the form.
-                cruMacroButtonsStatesAtSelectedItem(false);
-            }
-           
-        }
-        /// <summary>
-        /// Button <c>btnMacroProcessAdm_Click</c> opens the macro-process administration form.
-        /// </summary>
-        private void btnMacroProcessAdm_Click(object sender, EventArgs e)
-        {
-            parent.macroProcessAssociation = new frmMacroProcessAdministration();
-            if (dgMultitub.getMacroIdToCRU > -1)
-            {
-                parent.macroProcessAssociation.macroSelectedRef = dgMultitub.getMacroIdToCRU;                
-            }
-            parent.openForm(parent.macroProcessAssociation);
-        }
-        /// <summary>
-        /// Button <c>btnHideMacro_Click</c> CRU  method.
-        /// </summary>
-        private void btnHideMacro_Click(object sender, EventArgs e)
-        {
-            if (this.btnHideMacro.Text == Properties.Resources.MMEnableMacro)
-            {
-                parent.getDataBase.setMacroVisibility(dgMultitub.getMacroIdToCRU, true);                               
-                refreshMacroView(false);
-            }
-            else if (this.btnHideMacro.Text == Properties.Resources.MMDisableMacro)
-            {
-                parent.getDataBase.setMacroVisibility(dgMultitub.getMacroIdToCRU, false);                
-                refreshMacroView(true);
-            }
-            newAuditEntry((Button)sender);
-
-            clearCRUMacroFormFiels();
-            cruMacroButtonsStatesAtSelectedItem(false);
-        }
-
-        /// <summary>
-        /// Button <c>btnShowHideMacros_Click</c> CRU  method.
-        /// </summary>
-        private void btnShowHideMacros_Click(object sender, EventArgs e)
-        {
-            if (this.btnShowHideMacros.Text == Properties.Resources.MMShowDisabledMacros)
-            {
-                refreshMacroView(false);
-
-                clearCRUMacroFormFiels();
-                this.cruMacroButtonsStatesAtSelectedItem(false);
-                this.disableCruButtons();
-                btnShowHideMacros.Text = Properties.Resources.MMShowEnableMacros;
-            }
-            else if (this.btnShowHideMacros.Text == Properties.Resources.MMShowEnableMacros)
-            {
-                refreshMacroView(true);
-
-                clearCRUMacroFormFiels();
-                this.cruMacroButtonsStatesAtSelectedItem(false);
-                this.enableCruButtons();
-                btnShowHideMacros.Text = Properties.Resources.MMShowDisabledMacros;
-            }
-        }
-        private void newAuditEntry(Button sender)
-        {
-            string action = sender.Name;
-            string comment = "";
-            switch (action)
-            {
-                case "btnAddMacro":
-                    comment = "[New Folder]:"
-                                                + " [Folder Name]=" + txtBoxMacroName.Text +
-                                                " [Description]=" + ((rtBoxMacroDescription.Text.Length > 20) ? rtBoxMacroDescription.Text.Substring(0, 20) : rtBoxMacroDescription.Text);
-                                                
-                    break;
-                case "btnModifyMacro":
-                    comment = "[Update Folder]:" 
-                                            + " [Folder Name]=" + txtBoxMacroName.Text +
-                                            " [Old Folder Name]=" + oldMacroCRUValues[0];
-                    comment += " [Description]=" + ((rtBoxMacroDescription.Text.Length > 20) ? rtBoxMacroDescription.Text.Substring(0, 20) : rtBoxMacroDescription.Text) +
-                                                 " [Old Description]=" + ((oldMacroCRUValues[1].Length > 20) ? oldMacroCRUValues[1].Substring(0, 20) : oldMacroCRUValues[1]);
-                    oldMacroCRUValues = new string[2];
-                    break;
-                case "btnRemoveMacro":
-                    comment = "[Removed Folder]:" 
-                                                + " [Folder Name]=" + txtBoxMacroName.Text +
-                                                " [Description]=" + ((rtBoxMacroDescription.Text.Length > 20) ? rtBoxMacroDescription.Text.Substring(0, 20) : rtBoxMacroDescription.Text);
-                    break;
-                case "btnHideMacro":
-                    if(sender.Text == "Enable Folder")
-                    {
-                        comment = "[Enabled Folder]: [Folder Name]=" + txtBoxMacroName.Text;
-                    }
-                    else if(sender.Text == "Disable Folder")
-                    {
-                        comment = "[Disable Folder]: [Folder Name]=" + txtBoxMacroName.Text;
-                    }
-                    break;
-                default:
-                    return;
-            }
-            parent.getDataBase.addAudit(comment, parent.getParameters.getSetUserRef);
-            return;
-        }
-
-        private void tlPanelMacrosGestion_Paint(object sender, PaintEventArgs e)
-        {
-        }
+        private System.Windows.Forms.Button btnHideMacro;
+        private System.Windows.Forms.Button btnMacroProcessAdm;
+        private System.Windows.Forms.Button btnShowHideMacros;
     }
 }
