@@ -1232,10 +1232,10 @@ namespace AlmeNia
                             child.userSelected = refSelected;
                             child.btnUpdate.Enabled = true;
                             child.btnDelete.Enabled = true;
-                            child.txtLLnnnn.Text = grid.Rows[selectedRow].Cells[1].Value.ToString();
+                            child.txtUser.Text = grid.Rows[selectedRow].Cells[1].Value.ToString();
                             child.userName = grid.Rows[selectedRow].Cells[1].Value.ToString();
                             child.userNameOld = child.userName;
-                            child.txtName.Text = grid.Rows[selectedRow].Cells[2].Value.ToString();
+                            child.txtPassword.Text = grid.Rows[selectedRow].Cells[2].Value.ToString();
                             // An admin flag of "Yes" selects entry 0 of the combo, anything else
                             // entry 1.
                             if (grid.Rows[selectedRow].Cells[3].Value.ToString() == "Yes") {
@@ -1258,9 +1258,9 @@ namespace AlmeNia
                         // Selecting an existing couple allows update but not add.
                         child2.btnAdd.Enabled = false;
 
-                        child2.txtLLnnnn.Text = grid.Rows[selectedRow].Cells[1].Value.ToString();
-                        child2.oldAlmenia = child2.txtLLnnnn.Text;
-                        child2.txtName.Text = grid.Rows[selectedRow].Cells[2].Value.ToString();
+                        child2.txtAlmenia.Text = grid.Rows[selectedRow].Cells[1].Value.ToString();
+                        child2.oldAlmenia = child2.txtAlmenia.Text;
+                        child2.txtMonitor.Text = grid.Rows[selectedRow].Cells[2].Value.ToString();
                         break;
                 }
             } catch (Exception exc) {

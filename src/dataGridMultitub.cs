@@ -1586,10 +1586,10 @@ namespace AlmeNia
                         frmCouples.refcouple = refSelected;
                         frmCouples.btnUpdate.Enabled = true;
                         frmCouples.btnAdd.Enabled = false;
-                        frmCouples.txtLLnnnn.Text = grid.Rows[currentMouseOverRow].Cells[1].Value.ToString();
-                        frmCouples.oldAlmenia = frmCouples.txtLLnnnn.Text;
-                        frmCouples.txtName.Text = grid.Rows[currentMouseOverRow].Cells[2].Value.ToString();
-                        frmCouples.oldAlmeniaId = frmCouples.txtName.Text;
+                        frmCouples.txtAlmenia.Text = grid.Rows[currentMouseOverRow].Cells[1].Value.ToString();
+                        frmCouples.oldAlmenia = frmCouples.txtAlmenia.Text;
+                        frmCouples.txtMonitor.Text = grid.Rows[currentMouseOverRow].Cells[2].Value.ToString();
+                        frmCouples.oldMonitor = frmCouples.txtMonitor.Text;
                         break;
                     case "processesXMacro":
                     case "allProcesses":

@@ -18,8 +18,8 @@ namespace AlmeNia
         protected DataGridView GridGenData;
         private Label lblAlmenia;
         private Label lblMonitor;
-        internal TextBox txtLLnnnn;
-        internal TextBox txtName;
+        internal TextBox txtAlmenia;
+        internal TextBox txtMonitor;
         internal Button btnAdd;
         internal Button btnUpdate;
 
@@ -43,7 +43,7 @@ namespace AlmeNia
 
         protected virtual bool isValidForm()
         {
-            if (txtLLnnnn.Text.Length == 0 || txtName.Text.Length == 0)
+            if (txtAlmenia.Text.Length == 0 || txtMonitor.Text.Length == 0)
             {
                 MessageBox.Show(Properties.Resources.MandatoryFiels, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
@@ -53,7 +53,7 @@ namespace AlmeNia
 
         protected virtual void btnAdd_Click(object sender, EventArgs e)
         {
-            if (isValidForm() && parent.getDataBase.addCouple(txtLLnnnn.Text.Trim(), txtName.Text.Trim()))
+            if (isValidForm() && parent.getDataBase.addCouple(txtAlmenia.Text.Trim(), txtMonitor.Text.Trim()))
             {
                 newAuditEntry((Button)sender);
                 fillCoupleGrid();
@@ -62,7 +62,7 @@ namespace AlmeNia
 
         protected virtual void btnUpdate_Click(object sender, EventArgs e)
         {
-            if (isValidForm() && parent.getDataBase.updateACouple(refcouple, txtLLnnnn.Text.Trim(), txtName.Text.Trim()))
+            if (isValidForm() && parent.getDataBase.updateACouple(refcouple, txtAlmenia.Text.Trim(), txtMonitor.Text.Trim()))
             {
                 newAuditEntry((Button)sender);
                 fillCoupleGrid();
@@ -71,7 +71,7 @@ namespace AlmeNia
 
         protected virtual void newAuditEntry(Button sender)
         {
-            parent.getDataBase.addAudit("[Almenia-Monitor couples]: [Almenia]=" + txtLLnnnn.Text + " [Monitor]=" + txtName.Text, parent.getParameters.getSetUserRef);
+            parent.getDataBase.addAudit("[Almenia-Monitor couples]: [Almenia]=" + txtAlmenia.Text + " [Monitor]=" + txtMonitor.Text, parent.getParameters.getSetUserRef);
         }
 
         private void InitializeComponent()
@@ -79,8 +79,8 @@ namespace AlmeNia
             this.GridGenData = new System.Windows.Forms.DataGridView();
             this.lblAlmenia = new System.Windows.Forms.Label();
             this.lblMonitor = new System.Windows.Forms.Label();
-            this.txtLLnnnn = new System.Windows.Forms.TextBox();
-            this.txtName = new System.Windows.Forms.TextBox();
+            this.txtAlmenia = new System.Windows.Forms.TextBox();
+            this.txtMonitor = new System.Windows.Forms.TextBox();
             this.btnAdd = new System.Windows.Forms.Button();
             this.btnUpdate = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.GridGenData)).BeginInit();
@@ -104,12 +104,12 @@ namespace AlmeNia
             this.lblAlmenia.Size = new System.Drawing.Size(180, 18);
             this.lblAlmenia.Text = "AlmeNia (volume)";
             // 
-            // txtLLnnnn
+            // txtAlmenia
             // 
-            this.txtLLnnnn.Location = new System.Drawing.Point(325, 32);
-            this.txtLLnnnn.MaxLength = 50;
-            this.txtLLnnnn.Name = "txtLLnnnn";
-            this.txtLLnnnn.Size = new System.Drawing.Size(180, 20);
+            this.txtAlmenia.Location = new System.Drawing.Point(325, 32);
+            this.txtAlmenia.MaxLength = 50;
+            this.txtAlmenia.Name = "txtAlmenia";
+            this.txtAlmenia.Size = new System.Drawing.Size(180, 20);
             // 
             // lblMonitor
             // 
@@ -117,12 +117,12 @@ namespace AlmeNia
             this.lblMonitor.Size = new System.Drawing.Size(180, 18);
             this.lblMonitor.Text = "Monitor (sensor id)";
             // 
-            // txtName
+            // txtMonitor
             // 
-            this.txtName.Location = new System.Drawing.Point(325, 82);
-            this.txtName.MaxLength = 50;
-            this.txtName.Name = "txtName";
-            this.txtName.Size = new System.Drawing.Size(180, 20);
+            this.txtMonitor.Location = new System.Drawing.Point(325, 82);
+            this.txtMonitor.MaxLength = 50;
+            this.txtMonitor.Name = "txtMonitor";
+            this.txtMonitor.Size = new System.Drawing.Size(180, 20);
             // 
             // btnAdd
             // 
@@ -146,9 +146,9 @@ namespace AlmeNia
             this.ClientSize = new System.Drawing.Size(520, 323);
             this.Controls.Add(this.GridGenData);
             this.Controls.Add(this.lblAlmenia);
-            this.Controls.Add(this.txtLLnnnn);
+            this.Controls.Add(this.txtAlmenia);
             this.Controls.Add(this.lblMonitor);
-            this.Controls.Add(this.txtName);
+            this.Controls.Add(this.txtMonitor);
             this.Controls.Add(this.btnAdd);
             this.Controls.Add(this.btnUpdate);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;

@@ -9,12 +9,12 @@ namespace AlmeNia
     public class frmAlmeniaQCRMultitub : frmAlmeniaQCR
     {
         private dataGridMultitub gridFillerMultitub;
-        internal string oldAlmeniaId;
+        internal string oldMonitor;
         private System.ComponentModel.IContainer components;
         public frmAlmeniaQCRMultitub()
         {
             InitializeComponent();
-            oldAlmeniaId = "";
+            oldMonitor = "";
         }
 
         private void frmAlmeniaQCRMultitub_Load(object sender, EventArgs e)
@@ -39,7 +39,7 @@ namespace AlmeNia
 
             // Both fields are required. Length is checked after trimming, so an entry of only
             // spaces is refused.
-            if (txtLLnnnn.Text.Trim().Length == 0 || txtName.Text.Trim().Length == 0) {
+            if (txtAlmenia.Text.Trim().Length == 0 || txtMonitor.Text.Trim().Length == 0) {
                 result = false;
                 MessageBox.Show(Properties.Resources.MandatoryFiels,AlmeNia.Properties.Resources.AlmeNia,
                       MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -54,16 +54,16 @@ namespace AlmeNia
             try {
                 // A pairing is added only if the monitor name is not already stored; otherwise
                 // nothing happens and no message is shown.
-                if (isValidForm() && !this.parent.getDataBase.qcrExits(txtName.Text.Trim()))
-                    if (this.parent.getDataBase.addMonitorCouple(txtLLnnnn.Text.Trim(), txtName.Text.Trim())) {
+                if (isValidForm() && !this.parent.getDataBase.qcrExits(txtMonitor.Text.Trim()))
+                    if (this.parent.getDataBase.addMonitorCouple(txtAlmenia.Text.Trim(), txtMonitor.Text.Trim())) {
                         // The audit text is built from the text boxes, so it must be written
                         // before they are cleared below.
                         newAuditEntry((Button)sender);
                         this.fillCoupleGrid();
                         btnAdd.Enabled = true;
                         btnUpdate.Enabled = false;
-                        txtLLnnnn.Text = "";
-                        txtName.Text = "";
+                        txtAlmenia.Text = "";
+                        txtMonitor.Text = "";
                     }
 
             } catch (Exception ex) {
@@ -78,7 +78,7 @@ namespace AlmeNia
             int row = this.GridGenData.CurrentRow.Index;
             try {
                 if (isValidForm())
-                    if (this.parent.getDataBase.updateAMonitorCouple(refcouple, txtLLnnnn.Text.Trim(), txtName.Text.Trim())) {
+                    if (this.parent.getDataBase.updateAMonitorCouple(refcouple, txtAlmenia.Text.Trim(), txtMonitor.Text.Trim())) {
                         newAuditEntry((Button)sender);
                         this.fillCoupleGrid();
                         // This reselects by position, not by key, so it assumes the refreshed list
@@ -86,8 +86,8 @@ namespace AlmeNia
                         this.GridGenData.Rows[row].Selected = true;
                         btnUpdate.Enabled = false;
                         btnAdd.Enabled = true;
-                        txtLLnnnn.Text = "";
-                        txtName.Text = "";
+                        txtAlmenia.Text = "";
+                        txtMonitor.Text = "";
                     }
 
             } catch (Exception ex) {
@@ -106,11 +106,11 @@ namespace AlmeNia
 
             switch (type) {
                 case "btnAdd":
-                    info = "[Almenia-Monitor couples new]: " + "[Almenia]=" + txtLLnnnn.Text + " [Monitor]=" + txtName.Text;
+                    info = "[Almenia-Monitor couples new]: " + "[Almenia]=" + txtAlmenia.Text + " [Monitor]=" + txtMonitor.Text;
                     this.parent.getDataBase.addAudit(info, this.parent.getParameters.getSetUserRef);
                     break;
                 case "btnUpdate":
-                    info = "[Almenia-Monitor couples update]: " + "[Almenia]=" + txtLLnnnn.Text + " [Old Almenia]=" + oldAlmenia + " [Monitor]=" + txtName.Text + " [Old Monitor]=" + oldAlmeniaId;
+                    info = "[Almenia-Monitor couples update]: " + "[Almenia]=" + txtAlmenia.Text + " [Old Almenia]=" + oldAlmenia + " [Monitor]=" + txtMonitor.Text + " [Old Monitor]=" + oldMonitor;
                     this.parent.getDataBase.addAudit(info, this.parent.getParameters.getSetUserRef);
                     break;
             }

@@ -21,8 +21,8 @@ namespace AlmeNia
         private Label lblUser;
         private Label lblPassword;
         private Label lblKind;
-        internal TextBox txtLLnnnn;
-        internal TextBox txtName;
+        internal TextBox txtUser;
+        internal TextBox txtPassword;
         internal ComboBox cmbUserK;
         internal Button btnAdd;
         internal Button btnUpdate;
@@ -50,7 +50,7 @@ namespace AlmeNia
 
         private bool isValidForm()
         {
-            if (txtLLnnnn.Text.Trim().Length == 0 || txtName.Text.Trim().Length == 0)
+            if (txtUser.Text.Trim().Length == 0 || txtPassword.Text.Trim().Length == 0)
             {
                 MessageBox.Show(Properties.Resources.MandatoryFiels, Properties.Resources.AlmeNia, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
@@ -60,8 +60,8 @@ namespace AlmeNia
 
         private void clearFields()
         {
-            txtLLnnnn.Text = "";
-            txtName.Text = "";
+            txtUser.Text = "";
+            txtPassword.Text = "";
             cmbUserK.SelectedIndex = 1;
             userSelected = -1;
             btnUpdate.Enabled = false;
@@ -71,13 +71,13 @@ namespace AlmeNia
 
         private void btnAdd_Click(object sender, EventArgs e)
         {
-            if (isValidForm() && parent.getDataBase.addUser(txtLLnnnn.Text.Trim(), txtName.Text.Trim(), cmbUserK.SelectedIndex == 0))
+            if (isValidForm() && parent.getDataBase.addUser(txtUser.Text.Trim(), txtPassword.Text.Trim(), cmbUserK.SelectedIndex == 0))
                 clearFields();
         }
 
         private void btnUpdate_Click(object sender, EventArgs e)
         {
-            if (isValidForm() && parent.getDataBase.updateAUser(userSelected, txtLLnnnn.Text.Trim(), txtName.Text.Trim(), cmbUserK.SelectedIndex == 0))
+            if (isValidForm() && parent.getDataBase.updateAUser(userSelected, txtUser.Text.Trim(), txtPassword.Text.Trim(), cmbUserK.SelectedIndex == 0))
                 clearFields();
         }
 
@@ -93,8 +93,8 @@ namespace AlmeNia
             this.lblUser = new System.Windows.Forms.Label();
             this.lblPassword = new System.Windows.Forms.Label();
             this.lblKind = new System.Windows.Forms.Label();
-            this.txtLLnnnn = new System.Windows.Forms.TextBox();
-            this.txtName = new System.Windows.Forms.TextBox();
+            this.txtUser = new System.Windows.Forms.TextBox();
+            this.txtPassword = new System.Windows.Forms.TextBox();
             this.cmbUserK = new System.Windows.Forms.ComboBox();
             this.btnAdd = new System.Windows.Forms.Button();
             this.btnUpdate = new System.Windows.Forms.Button();
@@ -120,12 +120,12 @@ namespace AlmeNia
             this.lblUser.Size = new System.Drawing.Size(180, 18);
             this.lblUser.Text = "User name";
             // 
-            // txtLLnnnn
+            // txtUser
             // 
-            this.txtLLnnnn.Location = new System.Drawing.Point(325, 32);
-            this.txtLLnnnn.MaxLength = 50;
-            this.txtLLnnnn.Name = "txtLLnnnn";
-            this.txtLLnnnn.Size = new System.Drawing.Size(180, 20);
+            this.txtUser.Location = new System.Drawing.Point(325, 32);
+            this.txtUser.MaxLength = 50;
+            this.txtUser.Name = "txtUser";
+            this.txtUser.Size = new System.Drawing.Size(180, 20);
             // 
             // lblPassword
             // 
@@ -133,12 +133,12 @@ namespace AlmeNia
             this.lblPassword.Size = new System.Drawing.Size(180, 18);
             this.lblPassword.Text = "Password";
             // 
-            // txtName
+            // txtPassword
             // 
-            this.txtName.Location = new System.Drawing.Point(325, 82);
-            this.txtName.MaxLength = 50;
-            this.txtName.Name = "txtName";
-            this.txtName.Size = new System.Drawing.Size(180, 20);
+            this.txtPassword.Location = new System.Drawing.Point(325, 82);
+            this.txtPassword.MaxLength = 50;
+            this.txtPassword.Name = "txtPassword";
+            this.txtPassword.Size = new System.Drawing.Size(180, 20);
             // 
             // lblKind
             // 
@@ -186,9 +186,9 @@ namespace AlmeNia
             this.ClientSize = new System.Drawing.Size(520, 323);
             this.Controls.Add(this.GridGenData);
             this.Controls.Add(this.lblUser);
-            this.Controls.Add(this.txtLLnnnn);
+            this.Controls.Add(this.txtUser);
             this.Controls.Add(this.lblPassword);
-            this.Controls.Add(this.txtName);
+            this.Controls.Add(this.txtPassword);
             this.Controls.Add(this.lblKind);
             this.Controls.Add(this.cmbUserK);
             this.Controls.Add(this.btnAdd);

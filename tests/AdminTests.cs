@@ -17,16 +17,16 @@ namespace AlmeNia.Tests
                 frmUserAdm users = App.WaitFor<frmUserAdm>(parent);
                 DataGridView grid = App.Find<DataGridView>(users, "GridGenData");
 
-                users.txtLLnnnn.Text = "bob";
-                users.txtName.Text = "pw";
+                users.txtUser.Text = "bob";
+                users.txtPassword.Text = "pw";
                 users.cmbUserK.SelectedIndex = 0;
                 App.Click(users, "btnAdd");
                 Assert.Equal(2, grid.Rows.Count);
 
                 App.ClickRow(grid, 1);
-                Assert.Equal("bob", users.txtLLnnnn.Text);
+                Assert.Equal("bob", users.txtUser.Text);
                 Assert.True(users.btnUpdate.Enabled);
-                users.txtName.Text = "pw2";
+                users.txtPassword.Text = "pw2";
                 App.Click(users, "btnUpdate");
                 Assert.Equal("pw2", Db.Scalar("SELECT PassW FROM t_User WHERE UserName='bob'"));
                 App.ClickRow(grid, 1);
@@ -73,11 +73,11 @@ namespace AlmeNia.Tests
                 App.Login(parent, "admin", "admin");
                 App.Menu(parent, "Administration", "Add/Modify Users");
                 frmUserAdm users = App.WaitFor<frmUserAdm>(parent);
-                users.txtLLnnnn.Text = "";
-                users.txtName.Text = "pw";
+                users.txtUser.Text = "";
+                users.txtPassword.Text = "pw";
                 App.Click(users, "btnAdd");
-                users.txtLLnnnn.Text = "admin";
-                users.txtName.Text = "admin";
+                users.txtUser.Text = "admin";
+                users.txtPassword.Text = "admin";
                 App.Click(users, "btnAdd");
                 Assert.Equal(new[] { Properties.Resources.MandatoryFiels, Properties.Resources.WarrnningUserExits }, dialogs.Seen);
                 Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM t_User"));
@@ -96,21 +96,21 @@ namespace AlmeNia.Tests
                 frmAlmeniaQCRMultitub devices = App.WaitFor<frmAlmeniaQCRMultitub>(parent);
                 DataGridView grid = App.Find<DataGridView>(devices, "GridGenData");
 
-                devices.txtLLnnnn.Text = "V1";
-                devices.txtName.Text = "S1";
+                devices.txtAlmenia.Text = "V1";
+                devices.txtMonitor.Text = "S1";
                 App.Click(devices, "btnAdd");
                 Assert.Equal(1, grid.Rows.Count);
-                Assert.Equal("", devices.txtName.Text);
+                Assert.Equal("", devices.txtMonitor.Text);
 
-                devices.txtLLnnnn.Text = "V2";
+                devices.txtAlmenia.Text = "V2";
                 App.Click(devices, "btnAdd");
-                devices.txtName.Text = "S1";
+                devices.txtMonitor.Text = "S1";
                 App.Click(devices, "btnAdd");
                 Assert.Equal(1, grid.Rows.Count);
 
                 App.ClickRow(grid, 0);
                 Assert.False(devices.btnAdd.Enabled);
-                devices.txtName.Text = "S9";
+                devices.txtMonitor.Text = "S9";
                 App.Click(devices, "btnUpdate");
                 Assert.Equal("S9", Db.Scalar("SELECT QCR FROM t_Couples WHERE AlmeNia='V1'"));
                 Assert.Equal(new[] { Properties.Resources.QuestionAddCouple + "(V1-S1)", Properties.Resources.MandatoryFiels,
