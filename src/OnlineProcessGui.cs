@@ -47,7 +47,7 @@ namespace AlmeNia
         {
             // This line turns off the WinForms check that would otherwise throw for cross-thread
             // control access. The sampling thread hands its chart updates to the UI thread
-            // (doSomething).
+            // (takeSample).
             Control.CheckForIllegalCrossThreadCalls = false;
 
             this.buttonsFrame = new TableLayoutPanel();
@@ -811,7 +811,7 @@ namespace AlmeNia
             this.tChart.Axes.Bottom.AdjustMaxMin();
         }
 
-        private void doSomething()
+        private void takeSample()
         {
             var readings = new Dictionary<string, uint>();
             uint currentValue = 0;
@@ -860,7 +860,7 @@ namespace AlmeNia
             while (!isProcessEnd)
             {
                 hrtimer.Start();
-                doSomething();
+                takeSample();
                 hrtimer.Stop();
                 double ellapsedTime = hrtimer.Duration;
                 if (ellapsedTime < TIMEINCREMENT)

@@ -129,10 +129,10 @@ namespace AlmeNia
 
             row[2] = "Process Name: " + data.getSetProcessName + " Volume: " + data.getSetProcessVolume
                 + " Almenia id: " + data.getSetSensorId + " Date: " + myOwner.getDataBase.timeStampToDate(data.getSetProcessDate);
-            row[3] = Math.Round((double)data.getSetT50, 2);
-            row[4] = Math.Round((double)data.getSetP, 2);
-            row[5] = Math.Round((double)data.getSetV0, 2);
-            row[6] = Math.Round((double)data.getSetVmax, 2);
+            row[3] = Math.Round(data.getSetT50, 2);
+            row[4] = Math.Round(data.getSetP, 2);
+            row[5] = Math.Round(data.getSetV0, 2);
+            row[6] = Math.Round(data.getSetVmax, 2);
             table.Rows.Add(row);
             return table;
         }
@@ -247,13 +247,13 @@ namespace AlmeNia
         public List<PointF> getCurveNormalizeValues
         {
             get { return this.normalizedValues; }
-            set { normalizedValues = new List<PointF>(); normalizedValues = value; }
+            set { normalizedValues = value; }
 
         }
         public List<PointF> getCurveValues
         {
             get { return this.values; }
-            set { values = new List<PointF>(); values = value; }
+            set { values = value; }
 
         }
         public int getSetStepId
@@ -281,8 +281,7 @@ namespace AlmeNia
         {
             this.lastUserModId = 0;
             TimeSpan t = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            long secondsSince1970 = (long)t.TotalSeconds;
-            this.lastDataMod = secondsSince1970;
+            this.lastDataMod = (long)t.TotalSeconds;
             this.productName = "";
             this.templateId = 0;
             this.steps = 0;
@@ -576,12 +575,11 @@ namespace AlmeNia
         internal bool theresEnoughtData(int valuesExcluded, int runningAv, int currentProcessData)
         {
             bool thereIS = true;
-            int valExcluded = valuesExcluded;
             int runningAvData = (runningAv * 2) + 1;
-            int absoluteProcessData = currentProcessData - runningAvData - valExcluded;
+            int absoluteProcessData = currentProcessData - runningAvData - valuesExcluded;
             try
             {
-                if ((currentProcessData - runningAvData - valExcluded) * 100 / currentProcessData < MINIMUMDATA
+                if ((currentProcessData - runningAvData - valuesExcluded) * 100 / currentProcessData < MINIMUMDATA
                     || absoluteProcessData < ABSMINIMUMDATA)
                     thereIS =false;
             }
@@ -616,7 +614,7 @@ namespace AlmeNia
                 sum = sum / (divisor);
                 currentStep.getSetProcessSmoothedData.Add(new PointF(firstData[iniCentalPointFirstData].X, sum));
             }
-            firstData.Add((PointF)currentStep.getSetProcessData[previousfirstDatacount]);
+            firstData.Add(currentStep.getSetProcessData[previousfirstDatacount]);
              endFirstData = firstData.Count - 1;
              iniCentalPointFirstData = endFirstData - currentStep.getSetRunningAverage;
           
@@ -625,14 +623,14 @@ namespace AlmeNia
             {
                 PointF tempSmoothedPoint;
                 float newSmoothedAverage;
-                tempSmoothedPoint = (PointF)currentStep.getSetProcessSmoothedData[currentStep.getSetProcessSmoothedData.Count - 1];          //We take the previous one
+                tempSmoothedPoint = currentStep.getSetProcessSmoothedData[currentStep.getSetProcessSmoothedData.Count - 1];          //We take the previous one
 
-                newSmoothedAverage = tempSmoothedPoint.Y + (float)(firstData[endFirstData].Y - firstData[iniFirstData].Y) / divisor;
+                newSmoothedAverage = tempSmoothedPoint.Y + (firstData[endFirstData].Y - firstData[iniFirstData].Y) / divisor;
                 currentStep.getSetProcessSmoothedData.Add(new PointF(firstData[iniCentalPointFirstData].X, newSmoothedAverage));
 
                 firstData.RemoveAt(iniFirstData);
                 previousfirstDatacount++;
-                firstData.Add((PointF)currentStep.getSetProcessData[previousfirstDatacount]);
+                firstData.Add(currentStep.getSetProcessData[previousfirstDatacount]);
 
             } while (previousfirstDatacount < currentStep.getSetProcessData.Count - 1);
 

@@ -390,9 +390,7 @@ namespace AlmeNia
         {
             get {
                 // Index 0 is toolsMenu; the logout code hides the menu through [0].
-                ToolStripMenuItem[] processMenuItems = new ToolStripMenuItem[2] { this.toolsMenu, this.fileMenu };
-                
-                return processMenuItems;
+                return new ToolStripMenuItem[2] { this.toolsMenu, this.fileMenu };
             }
         }
 
@@ -409,9 +407,7 @@ namespace AlmeNia
         public ToolStripMenuItem[] getFileMenuItems
         {
             get {
-                ToolStripMenuItem[] toolStripMenuItems = new ToolStripMenuItem[2] { this.toolStripMenuItem1, this.openToolStripMenuItem };
-
-                return toolStripMenuItems;
+                return new ToolStripMenuItem[2] { this.toolStripMenuItem1, this.openToolStripMenuItem };
             }
         }
 
@@ -435,9 +431,7 @@ namespace AlmeNia
         {
             if (m.Msg == WM_DEVICECHANGE)
             {
-                IntPtr temp = m.WParam;
-
-                switch (temp.ToInt32())
+                switch (m.WParam.ToInt32())
                 {
                     case DBT_DEVICEARRIVAL:
                         device.DeviceChanged(m.Msg, DBT_DEVICEARRIVAL);

@@ -47,16 +47,16 @@ namespace AlmeNia
 
             DataTable schemaTable = gestorDDBB.getTableSchema("t_Couples");
             DataColumn column = schemaTable.Columns["ColumnName"];
-            bool edit = false;
+            bool found = false;
             foreach (DataRow dr in schemaTable.Rows)
                 if (dr[column].ToString() == "autoEnd")
                 {
-                    edit = true;
+                    found = true;
                     break;
                 }
             schemaTable.Clear();
             column = null;
-            if (edit == false)
+            if (found == false)
                 if (gestorDDBB.alterTable("ALTER TABLE t_Couples ADD COLUMN autoEnd INTEGER DEFAULT 0 NOT NULL;"))
                 {
                     gestorDDBB.executeNonQuery("UPDATE t_Couples SET autoEnd = 0 WHERE IsNull( autoEnd);");
@@ -64,14 +64,14 @@ namespace AlmeNia
             schemaTable = gestorDDBB.getTableSchema("t_Steps");
             column = schemaTable.Columns["ColumnName"];
 
-            edit = false;
+            found = false;
             foreach (DataRow dr in schemaTable.Rows)
                 if (dr[column].ToString() == "V0")
                 {
-                    edit = true;
+                    found = true;
                     break;
                 }
-            if (edit == false)
+            if (found == false)
             {
                 // Only V0 is looked for, and Vmax is added in the same step, so a table that has
                 // V0 is taken to have Vmax too.
@@ -87,16 +87,16 @@ namespace AlmeNia
                 }
             }
 
-            edit = false;
+            found = false;
             // This still scans the schema read before V0 and Vmax were added, so it only reflects
             // the columns that existed at startup.
             foreach (DataRow dr in schemaTable.Rows)
                 if (dr[column].ToString() == "Regression")
                 {
-                    edit = true;
+                    found = true;
                     break;
                 }
-            if (edit == false)
+            if (found == false)
                 if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN Regression DOUBLE DEFAULT 0.00 NOT NULL;"))
                     if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN runningDataNumber INTEGER DEFAULT 0 NOT NULL;"))
                         if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN dataExcluded INTEGER DEFAULT 0 NOT NULL;"))
@@ -104,16 +104,16 @@ namespace AlmeNia
                             gestorDDBB.executeNonQuery("UPDATE t_Steps SET runningDataNumber = 0, dataExcluded = 10, Regression = 0.0  WHERE IsNull(runningDataNumber)  AND IsNull(dataExcluded) AND IsNull(Regression) ;");
                         }
 
-            edit = false;
+            found = false;
             foreach (DataRow dr in schemaTable.Rows)
                 if (dr[column].ToString() == "t99")
                 {
-                    edit = true;
+                    found = true;
                     break;
                 }
             schemaTable.Clear();
             column = null;
-            if (edit == false)
+            if (found == false)
                 if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN t99 INTEGER DEFAULT 0 NOT NULL;"))
                 {
                     gestorDDBB.executeNonQuery("UPDATE t_Steps SET t99 = 0 WHERE IsNull(t99) ;");
@@ -124,31 +124,31 @@ namespace AlmeNia
             schemaTable = gestorDDBB.getTableSchema("t_ProcessTemplate");
             column = schemaTable.Columns["ColumnName"];
 
-            edit = false;
+            found = false;
             foreach (DataRow dr in schemaTable.Rows)
                 if (dr[column].ToString() == "Description")
                 {
-                    edit = true;
+                    found = true;
                     break;
                 }
-            if (edit == false)
+            if (found == false)
             {
                 gestorDDBB.alterTable("ALTER TABLE t_ProcessTemplate ADD COLUMN Description Memo ;");
             }
-            edit = false;
+            found = false;
             foreach (DataRow dr in schemaTable.Rows)
                 if (dr[column].ToString() == "Hide")
                 {
-                    edit = true;
+                    found = true;
                     break;
                 }
-            if (edit == false)
+            if (found == false)
                 if (gestorDDBB.alterTable("ALTER TABLE t_ProcessTemplate ADD COLUMN Hide SHORT DEFAULT 0 NOT NULL ;"))
                 {
                     gestorDDBB.executeNonQuery("UPDATE t_ProcessTemplate SET Hide = 0 WHERE IsNull(Hide);");
                 }
 
-            edit = false;
+            found = false;
             schemaTable.Clear();
             column = null;
             // The schema is read again so that it includes the columns added above.
@@ -158,15 +158,15 @@ namespace AlmeNia
             {
                 // DataType holds the .NET type name of each column and is compared below as a
                 // string such as "System.Int16".
-                DataColumn column1 = schemaTable.Columns["DataType"];
+                DataColumn dataTypeColumn = schemaTable.Columns["DataType"];
 
                 foreach (DataRow dr in schemaTable.Rows)
                     if (dr[column].ToString() == "triggerLevel")
                     {
-                        edit = true;
+                        found = true;
                         break;
                     }
-                if (edit == false)
+                if (found == false)
                 {
                     if (gestorDDBB.alterTable("ALTER TABLE t_Steps ADD COLUMN triggerLevel INT DEFAULT 30 NOT NULL;"))
                         gestorDDBB.executeNonQuery("UPDATE t_Steps SET triggerLevel = 30 WHERE IsNull(triggerLevel)");
@@ -174,18 +174,18 @@ namespace AlmeNia
                         gestorDDBB.executeNonQuery("UPDATE t_Steps SET samplingRate = 100 WHERE IsNull(samplingRate)");
                 }
 
-                edit = false;
+                found = false;
                 foreach (DataRow dr in schemaTable.Rows)
-                    if (dr[column1].ToString() == "System.Int16")
+                    if (dr[dataTypeColumn].ToString() == "System.Int16")
                     {
-                        edit = true;
+                        found = true;
                         break;
                     }
-                if (edit == true)
+                if (found == true)
                 {
                     gestorDDBB.alterTable("ALTER TABLE t_Steps ALTER COLUMN tf LONG");
                 }
-                edit = false;
+                found = false;
                 schemaTable.Clear();
                 column = null;
             }

@@ -1629,9 +1629,7 @@ namespace AlmeNia
                 // tab is opened.
                 grid.Invalidate();
 
-                DataGridViewRow row2 = grid.Rows[row];
-
-                ((frmOnlineProcesses)getChild()).setNewTabAndProcess(row2, row);
+                ((frmOnlineProcesses)getChild()).setNewTabAndProcess(grid.Rows[row], row);
             }
         }
 

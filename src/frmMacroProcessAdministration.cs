@@ -257,7 +257,7 @@ namespace AlmeNia
                 foreach (DataGridViewRow drGrid in dgvProcessMacroAss.Rows)               /** scan the whole Association Data Grid*/
                 {
 
-                    foreach (MultiTubProcess processData in (List<MultiTubProcess>)parent.getParameters.getSetUserProcessesList)  /** scan the whole MultiProcess data for everyone to check Vmax-V0*/
+                    foreach (MultiTubProcess processData in parent.getParameters.getSetUserProcessesList)  /** scan the whole MultiProcess data for everyone to check Vmax-V0*/
                     {
                         if ((processData.getSetV0 == 0) || (processData.getSetVmax == 0) || (processData.getSetVmax - processData.getSetV0 == 0))
                         {
@@ -290,7 +290,7 @@ namespace AlmeNia
             foreach (DataGridViewRow drGrid in dgvProcessMacroAss.Rows)                /** scan the whole Association Data Grid*/
             {
                 MultiTubProcess pData;
-               foreach (MultiTubProcess processData in (List<MultiTubProcess>)parent.getParameters.getSetUserProcessesList)    /** scan the whole MultiProcess data for everyone*/
+               foreach (MultiTubProcess processData in parent.getParameters.getSetUserProcessesList)    /** scan the whole MultiProcess data for everyone*/
                {
                     /*****************************************************/
                     pData = processData;
@@ -343,7 +343,7 @@ namespace AlmeNia
                                        // which passes through the midpoint at x = t50. For
                                        // example, with V0 = 100, Vmax = 900, t50 = 50 and P = 2, x
                                        // = 50 gives 500 and x = 100 gives 100 + 800 / 5 = 260.
-                                       float valueFunctionToPaint = (float)(processData.getSetV0 + ((processData.getSetVmax - processData.getSetV0) / (1 + Math.Pow((double)(point.X / processData.getSetT50), (double)(processData.getSetP)))));
+                                       float valueFunctionToPaint = (float)(processData.getSetV0 + ((processData.getSetVmax - processData.getSetV0) / (1 + Math.Pow(point.X / processData.getSetT50, processData.getSetP))));
                                        // A NaN result, such as when x and t50 are both 0, is
                                        // replaced by the measured Y so the fitting series has no
                                        // gap.
@@ -370,7 +370,7 @@ namespace AlmeNia
                                        // = 900, a reading of 500 becomes 50. Normalised points
                                        // come from the smoothed list, while the raw branch plots
                                        // the unsmoothed data.
-                                       vmaxv0Data.Add(new System.Drawing.PointF(point.X, (point.Y - processData.getSetV0) / ((float)(Convert.ToSingle(processData.getSetVmax) - Convert.ToSingle(processData.getSetV0))) * 100));
+                                       vmaxv0Data.Add(new System.Drawing.PointF(point.X, (point.Y - processData.getSetV0) / (processData.getSetVmax - processData.getSetV0) * 100));
                                    }
                                    i++;
                                }
@@ -386,11 +386,11 @@ namespace AlmeNia
                                    {
                                        if (i > processData.getSetValuesExcluded && i < processData.getSetProcessSmoothedData.Count - processData.getSetValuesExcluded)
                                        {
-                                           float valueFunctionToPaint = (float)(processData.getSetV0 + ((processData.getSetVmax - Convert.ToSingle(processData.getSetV0)) / (1 + Math.Pow((double)(point.X / processData.getSetT50), (double)(processData.getSetP)))));
+                                           float valueFunctionToPaint = (float)(processData.getSetV0 + ((processData.getSetVmax - processData.getSetV0) / (1 + Math.Pow(point.X / processData.getSetT50, processData.getSetP))));
                                            valueFunctionToPaint = float.IsNaN(valueFunctionToPaint) ? point.Y : valueFunctionToPaint;
                                            // The fitting curve goes through the same 0 to 100
                                            // scaling, so at x = t50 it sits at 50.
-                                           tChart.Series[n - 1].Add(new System.Drawing.PointF(point.X, ((valueFunctionToPaint - processData.getSetV0) / ((float)(Convert.ToSingle(processData.getSetVmax) - Convert.ToSingle(processData.getSetV0))) * 100)));   /** add fitting to the series*/
+                                           tChart.Series[n - 1].Add(new System.Drawing.PointF(point.X, ((valueFunctionToPaint - processData.getSetV0) / (processData.getSetVmax - processData.getSetV0) * 100)));   /** add fitting to the series*/
                                        }
                                        i++;
                                    }
@@ -649,7 +649,7 @@ namespace AlmeNia
             {
                 dgMacroXProcess.disableDataGridBindingCompleteEvent();
             }
-            foreach (MultiTubProcess drProcess in (List<MultiTubProcess>)parent.getParameters.getSetUserProcessesList)
+            foreach (MultiTubProcess drProcess in parent.getParameters.getSetUserProcessesList)
             {
                 foreach (DataGridViewRow drGrid in dgvProcessMacroAss.Rows)
                 {
@@ -715,10 +715,10 @@ namespace AlmeNia
                     }
                     
                     int n;
-                    bool nieo;
+                    bool found;
                     foreach (DataGridViewRow rowToRemove in dgvProcessMacroAss.SelectedRows)              //** AuditChanges
                     {
-                        n = 0; nieo = false;
+                        n = 0; found = false;
                        
                         foreach (frmMultitubProcessMacro.macroProcessAssChanges auditProcessChange in listOfAssMacroProcessChanges)
                         {
@@ -727,28 +727,28 @@ namespace AlmeNia
                             // the same name share one pending entry.
                             if (auditProcessChange.processName == (string)dgvProcessMacroAss.Rows[rowToRemove.Index].Cells[1].Value)
                             {
-                                var prueba = listOfAssMacroProcessChanges[n];
+                                var processChange = listOfAssMacroProcessChanges[n];
 
-                                prueba.action = "Remove";
-                                prueba.newMacro = "notLinked";
+                                processChange.action = "Remove";
+                                processChange.newMacro = "notLinked";
                                 // One database query per selected row looks up the current
                                 // folder's name for the audit text.
-                                prueba.oldMacro = (string)parent.getDataBase.selection("SELECT ProductName FROM t_ProcessTemplate WHERE TemplateId=" + macroSelectedListBox);
-                                prueba.processName = (string)dgvProcessMacroAss.Rows[rowToRemove.Index].Cells[1].Value;
-                                listOfAssMacroProcessChanges[n] = prueba;
-                                nieo = true;
+                                processChange.oldMacro = (string)parent.getDataBase.selection("SELECT ProductName FROM t_ProcessTemplate WHERE TemplateId=" + macroSelectedListBox);
+                                processChange.processName = (string)dgvProcessMacroAss.Rows[rowToRemove.Index].Cells[1].Value;
+                                listOfAssMacroProcessChanges[n] = processChange;
+                                found = true;
                                 break;
                             }
                             n++;
                         }
-                        if (!nieo)
+                        if (!found)
                         {
-                            frmMultitubProcessMacro.macroProcessAssChanges prueba;
-                            prueba.action = "Remove";
-                            prueba.newMacro = "notLinked";
-                            prueba.oldMacro = (string)parent.getDataBase.selection("SELECT ProductName FROM t_ProcessTemplate WHERE TemplateId=" + macroSelectedListBox);
-                            prueba.processName = (string)dgvProcessMacroAss.Rows[rowToRemove.Index].Cells[1].Value;
-                            listOfAssMacroProcessChanges.Add(prueba);
+                            frmMultitubProcessMacro.macroProcessAssChanges processChange;
+                            processChange.action = "Remove";
+                            processChange.newMacro = "notLinked";
+                            processChange.oldMacro = (string)parent.getDataBase.selection("SELECT ProductName FROM t_ProcessTemplate WHERE TemplateId=" + macroSelectedListBox);
+                            processChange.processName = (string)dgvProcessMacroAss.Rows[rowToRemove.Index].Cells[1].Value;
+                            listOfAssMacroProcessChanges.Add(processChange);
                         }
                         
                         // The row is removed only after its name has been read for the audit
@@ -832,38 +832,38 @@ namespace AlmeNia
                     // them too.
                     dgMacroXProcess.addColorColumnAtProcessXMacro();
                     int n;
-                    bool nieo;
+                    bool found;
                     foreach (DataGridViewRow rowToRemove in dgvAllProcess.SelectedRows)              //** AuditChanges
                     {
-                        n = 0; nieo = false;
+                        n = 0; found = false;
 
                         foreach (frmMultitubProcessMacro.macroProcessAssChanges auditProcessChange in listOfAssMacroProcessChanges)
                         {
 
                             if (auditProcessChange.processName == (string)dgvAllProcess.Rows[rowToRemove.Index].Cells[1].Value)
                             {
-                                var prueba = listOfAssMacroProcessChanges[n];
+                                var processChange = listOfAssMacroProcessChanges[n];
 
                                 // Adding a process that has a pending Remove replaces that entry,
                                 // so a Remove then Add before saving leaves a single Add entry.
-                                prueba.action = "Add";
-                                prueba.oldMacro = "notLinked";
-                                prueba.newMacro = (string)parent.getDataBase.selection("SELECT ProductName FROM t_ProcessTemplate WHERE TemplateId=" + macroSelectedListBox);
-                                prueba.processName = (string)dgvAllProcess.Rows[rowToRemove.Index].Cells[1].Value;
-                                listOfAssMacroProcessChanges[n] = prueba;
-                                nieo = true;
+                                processChange.action = "Add";
+                                processChange.oldMacro = "notLinked";
+                                processChange.newMacro = (string)parent.getDataBase.selection("SELECT ProductName FROM t_ProcessTemplate WHERE TemplateId=" + macroSelectedListBox);
+                                processChange.processName = (string)dgvAllProcess.Rows[rowToRemove.Index].Cells[1].Value;
+                                listOfAssMacroProcessChanges[n] = processChange;
+                                found = true;
                                 break;
                             }
                             n++;
                         }
-                        if (!nieo)
+                        if (!found)
                         {
-                            frmMultitubProcessMacro.macroProcessAssChanges prueba;
-                            prueba.action = "Add";
-                            prueba.oldMacro = "notLinked";
-                            prueba.newMacro = (string)parent.getDataBase.selection("SELECT ProductName FROM t_ProcessTemplate WHERE TemplateId=" + macroSelectedListBox);
-                            prueba.processName = (string)dgvAllProcess.Rows[rowToRemove.Index].Cells[1].Value;
-                            listOfAssMacroProcessChanges.Add(prueba);
+                            frmMultitubProcessMacro.macroProcessAssChanges processChange;
+                            processChange.action = "Add";
+                            processChange.oldMacro = "notLinked";
+                            processChange.newMacro = (string)parent.getDataBase.selection("SELECT ProductName FROM t_ProcessTemplate WHERE TemplateId=" + macroSelectedListBox);
+                            processChange.processName = (string)dgvAllProcess.Rows[rowToRemove.Index].Cells[1].Value;
+                            listOfAssMacroProcessChanges.Add(processChange);
                         }
                         ((DataRowView)rowToRemove.DataBoundItem).Row.Delete();
                     }
