@@ -155,7 +155,7 @@ namespace AlmeNia.Tests
                 report.Dispose();
 
                 dialogs.SaveAs = export;
-                App.Click(form.dataVisualizer, "btnOnLine");
+                App.Click(form.dataVisualizer, "btnExport");
                 string[] lines = File.ReadAllLines(export);
                 Assert.StartsWith("Date: \t" + parent.getDataBase.timeStampToDateTime((long)Db.Scalar("SELECT ProcessStart FROM t_Process WHERE Lot = 'P1'")), lines[0]);
                 Assert.StartsWith("Name: \tP1", lines[1]);
@@ -176,7 +176,7 @@ namespace AlmeNia.Tests
             {
                 frmMacroProcessAdministration form = OpenManageFolders(parent);
                 dialogs.SaveAs = export;
-                App.Click(form.dataVisualizer, "btnOnLine");
+                App.Click(form.dataVisualizer, "btnExport");
                 string[] lines = File.ReadAllLines(export);
                 Assert.Equal("Name: \tP1\t \t \t", lines[1]);
                 string[] row = lines[20].Split('\t');
@@ -230,7 +230,7 @@ namespace AlmeNia.Tests
                 report.Dispose();
 
                 dialogs.SaveAs = export;
-                App.Click(form.dataVisualizer, "btnOnLine");
+                App.Click(form.dataVisualizer, "btnExport");
                 string[] lines = File.ReadAllLines(export);
                 Assert.Equal("Date: \t" + date + "\t \t \t", lines[0]);
                 Assert.Equal("Name: \tP1\t \t \t", lines[1]);

@@ -77,7 +77,7 @@ namespace AlmeNia.Tests
                 report.Dispose();
 
                 dialogs.SaveAs = export;
-                App.Click(form.dataVisualizer, "btnOnLine");
+                App.Click(form.dataVisualizer, "btnExport");
                 string[] lines = File.ReadAllLines(export);
                 Assert.Equal("Name: \tP1\t \t \tName: \tP2\t \t \t", lines[1]);
                 Assert.Equal("t50: \t6\t \t \tt50: \t10\t \t \t", lines[4]);

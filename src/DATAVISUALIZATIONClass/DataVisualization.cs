@@ -195,15 +195,13 @@ namespace DATAVISUALIZATIONClass
             btnPrint.Text = "Print";
             btnPrint.Click += (parent as IDataVisualizationActions).btnPrintData_Click;
             // 
-            // btnOnLine
+            // btnExport
             // 
             btnExport.BackColor = SystemColors.Control;
             btnExport.Dock = DockStyle.Fill;
             btnExport.Font = new Font("Microsoft Sans Serif", 6.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             btnExport.Location = new Point(3, 3);
-            // The control name differs from the field name. Code that looks up controls by name
-            // has to use this value.
-            btnExport.Name = "btnOnLine";
+            btnExport.Name = "btnExport";
             btnExport.Text = "Export";
             btnExport.Click += (parent as IDataVisualizationActions).btnExportData_Click;
 
@@ -214,8 +212,7 @@ namespace DATAVISUALIZATIONClass
             btnGoToMultiSelection.Dock = DockStyle.Fill;
             btnGoToMultiSelection.Font = new Font("Microsoft Sans Serif", 6.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             btnGoToMultiSelection.Location = new Point(3, 3);
-            // This button's Name also differs from its field name.
-            btnGoToMultiSelection.Name = "btnForceStart";
+            btnGoToMultiSelection.Name = "btnGoToMultiSelection";
             btnGoToMultiSelection.Text = "Go To Multiselection";
             btnGoToMultiSelection.Click += (parent as IDataVisualizationActions).btnGoToMultiselection_Click;
         }
