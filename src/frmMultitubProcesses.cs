@@ -179,6 +179,10 @@ namespace AlmeNia
                     processData[stepId] = parent.getDataBase.getProcessData(stepId);
                 process.getSetProcessData = new List<PointF>(processData[stepId]);
                 parent.getParameters.dataFilter(ref process);
+                if (process.getSetRunningAverage > 0 && process.getSetProcessData.Count > 30)
+                    parent.getParameters.smoothingAllRawData(ref process);
+                else if (process.getSetRunningAverage == 0 && process.getSetProcessData.Count > 30)
+                    process.getSetProcessSmoothedData = new List<PointF>(process.getSetProcessData);
                 parent.getParameters.getSetUserProcessesList.Add(process);
             }
             refreshPlot();

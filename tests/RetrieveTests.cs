@@ -82,6 +82,9 @@ namespace AlmeNia.Tests
                 Assert.Equal("Name: \tP1\t \t \tName: \tP2\t \t \t", lines[1]);
                 Assert.Equal("t50: \t6\t \t \tt50: \t10\t \t \t", lines[4]);
                 Assert.Equal(12 + 100, lines.Length);
+                string[] row = lines[12 + 15].Split('\t');
+                Assert.Equal(row[1], row[2]);
+                Assert.InRange(double.Parse(row[3]), 49, 51);
                 Assert.Empty(dialogs.Seen);
 
                 form.dataVisualizer.chBoxViewReferences.Checked = false;
